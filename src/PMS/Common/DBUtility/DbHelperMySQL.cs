@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using MySqlConnector;
+
+namespace PMS.Common.DBUtility
+{
+    /// <summary>
+    /// MariaDB 数据访问：参数 @名称 取自 args 的同名属性（Model 或匿名对象）或 DataRow 的同名列
+    /// </summary>
+    public static class DbHelperMySQL
+    {
+        private static MySqlCommand Command(MySqlConnection conn, string sql, object args)
+        {
+            MySqlCommand cmd = new MySqlCommand(sql, conn);
+            if (args is DataRow dr)
+            {
+                foreach (DataColumn col in dr.Table.Columns)
+                {
+                    cmd.Parameters.AddWithValue("@" + col.ColumnName, dr[col]);
+                }
+            }
+            else if (args != null)
+            {
+                foreach (PropertyInfo p in args.GetType().GetProperties())
+                {
+                    if (!cmd.Parameters.Contains("@" + p.Name))
+                    {
+                        cmd.Parameters.AddWithValue("@" + p.Name, p.GetValue(args) ?? DBNull.Value);
+                    }
+                }
+            }
+            return cmd;
+        }
+
+        /// <summary>
+        /// 执行SQL，返回影响行数
+        /// </summary>
+        public static int ExecuteSql(string sql, object args = null)
+        {
+            using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
+            {
+                conn.Open();
+                return Command(conn, sql, args).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// 执行SQL，返回第一行第一列
+        /// </summary>
+        public static object GetSingle(string sql, object args = null)
+        {
+            using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
+            {
+                conn.Open();
+                object obj = Command(conn, sql, args).ExecuteScalar();
+                return obj == DBNull.Value ? null : obj;
+            }
+        }
+
+        /// <summary>
+        /// 执行查询，返回DataSet，表名为 tableName
+        /// </summary>
+        public static DataSet Query(string sql, object args = null, string tableName = "ds")
+        {
+            using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
+            {
+                conn.Open();
+                DataSet ds = new DataSet();
+                new MySqlDataAdapter(Command(conn, sql, args)).Fill(ds, tableName);
+                return ds;
+            }
+        }
+
+        /// <summary>
+        /// 查询第一行并转为Model，无数据返回null
+        /// </summary>
+        public static T GetModel<T>(string sql, object args = null) where T : new()
+        {
+            DataTable dt = Query(sql, args).Tables[0];
+            if (dt.Rows.Count == 0)
+            {
+                return default(T);
+            }
+            T model = new T();
+            foreach (PropertyInfo p in typeof(T).GetProperties())
+            {
+                if (dt.Columns.Contains(p.Name) && dt.Rows[0][p.Name] != DBNull.Value)
+                {
+                    Type type = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
+                    p.SetValue(model, Convert.ChangeType(dt.Rows[0][p.Name], type));
+                }
+            }
+            return model;
+        }
+
+        /// <summary>
+        /// 按表的唯一键添加或更新（云端同一条数据再次下载时更新），返回记录id
+        /// </summary>
+        /// <param name="table">表名</param>
+        /// <param name="columns">写入的列，逗号分隔，取自 args 的同名属性</param>
+        public static int Save(string table, string columns, object args)
+        {
+            string[] cols = columns.Split(',').Select(c => c.Trim()).ToArray();
+            string sql = "INSERT INTO " + table + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols)
+                + ") ON DUPLICATE KEY UPDATE id=LAST_INSERT_ID(id)" + string.Concat(cols.Select(c => "," + c + "=VALUES(" + c + ")"))
+                + "; SELECT LAST_INSERT_ID();";
+            return Convert.ToInt32(GetSingle(sql, args));
+        }
+    }
+}
