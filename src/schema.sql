@@ -56,3 +56,133 @@ CREATE TABLE IF NOT EXISTS MonCdOtherPlate (
   cdId VARCHAR(50) NOT NULL, othercdId VARCHAR(50) NOT NULL, ParkID VARCHAR(50),
   UNIQUE KEY (cdId, othercdId)
 );
+
+-- 一级特殊费率
+CREATE TABLE IF NOT EXISTS SpecialRateInfoOne (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), freeTm INT, fstDayMon FLOAT, thenDayMon FLOAT, isForBuss INT, promotion FLOAT,
+  RateOneID VARCHAR(50) NOT NULL, Status INT, ParkID VARCHAR(50),
+  UNIQUE KEY (RateOneID)
+);
+
+-- 二级特殊费率（阶梯），father_id 为所属一级特殊费率
+CREATE TABLE IF NOT EXISTS SpecialRateOneConnInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  father_id INT, perMon FLOAT, perOrder INT NOT NULL, perTm INT, RateOneId VARCHAR(50) NOT NULL,
+  UNIQUE KEY (RateOneId, perOrder)
+);
+
+-- 节假日
+CREATE TABLE IF NOT EXISTS FeteDayInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), theDay VARCHAR(20) NOT NULL, Discount DECIMAL(10,2), Status INT, ParkID VARCHAR(50) NOT NULL,
+  UNIQUE KEY (theDay, ParkID)
+);
+
+-- 月租客户（月卡），每个订单一条
+CREATE TABLE IF NOT EXISTS MonCdBscInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  cdId VARCHAR(50) NOT NULL, orderId VARCHAR(50) NOT NULL, st_tm DATETIME, ov_tm DATETIME,
+  outStatus VARCHAR(20), inStatus VARCHAR(20), Spaces INT, Status INT, MonKdID VARCHAR(50), kd_id INT,
+  LeftMon DECIMAL(10,2), allAddMon FLOAT, ParkID VARCHAR(50),
+  UNIQUE KEY (cdId, orderId)
+);
+
+-- 区域
+CREATE TABLE IF NOT EXISTS AreaKd1 (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), nml_rateId VARCHAR(50), feteDay_rateId VARCHAR(50), restDay_rateId VARCHAR(50),
+  MaxTempCarNum INT, StartTm DATETIME, EndTm DATETIME, ParkingAreaID VARCHAR(50) NOT NULL, WarnTime INT,
+  IsFulll INT, Status INT, IsShowLEDSpaces INT, TimeOutPayType INT, FreeCarRule VARCHAR(200),
+  UsableSpace INT, maxCarNumLED INT, minCarNumLED INT, ParkID VARCHAR(50),
+  UNIQUE KEY (ParkingAreaID)
+);
+
+-- 区域分区（子区域），每个区域一个
+CREATE TABLE IF NOT EXISTS AreaKd2 (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  areaKd1_id INT NOT NULL, name VARCHAR(100), curCarNum INT, maxCarNum INT, freeTm INT, leaveTm INT,
+  isIn INT, is_valid INT,
+  UNIQUE KEY (areaKd1_id)
+);
+
+-- 区域车位
+CREATE TABLE IF NOT EXISTS ParkingSpace (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  areaId INT NOT NULL, extend VARCHAR(200), extend1 VARCHAR(200), totalNum INT, oilNum INT, oilUseNum INT,
+  totalUseNum INT, status INT,
+  UNIQUE KEY (areaId)
+);
+
+-- 停车场；首行为本地服务自身的停车场
+CREATE TABLE IF NOT EXISTS Park (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  PMSID VARCHAR(50) NOT NULL, name VARCHAR(100), addr VARCHAR(100), phone VARCHAR(200),
+  ScanPayUrl VARCHAR(200), UploadUrl VARCHAR(200), UnSenseServer VARCHAR(100), WxChangeUrl VARCHAR(100),
+  VIPServer VARCHAR(100), OnlinePayUrl VARCHAR(200), ClientAPIUrl VARCHAR(200), PhotoUrl VARCHAR(200),
+  ETCUrl VARCHAR(200), ETC_ParkCode VARCHAR(50), ETC_CertPwd VARCHAR(100), CompanyID VARCHAR(50),
+  UNIQUE KEY (PMSID)
+);
+INSERT IGNORE INTO Park (id, PMSID, name, UploadUrl) VALUES (1, 'P01', '本地停车场', 'http://127.0.0.1:9000/upload');
+
+-- 停车场所属公司
+CREATE TABLE IF NOT EXISTS park_company (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  PMSID VARCHAR(50) NOT NULL, CompanyID VARCHAR(50),
+  UNIQUE KEY (PMSID)
+);
+
+-- 对象存储（cos）与本地服务（other）参数，JSON
+CREATE TABLE IF NOT EXISTS park_other (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  ParkID VARCHAR(50) NOT NULL, cos TEXT, other TEXT,
+  UNIQUE KEY (ParkID)
+);
+
+-- 微信、支付宝支付参数，JSON
+CREATE TABLE IF NOT EXISTS park_payconfig (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  ParkID VARCHAR(50) NOT NULL, wechat TEXT, alipay TEXT,
+  UNIQUE KEY (ParkID)
+);
+
+-- LED 服务端口，每个停车场一条
+CREATE TABLE IF NOT EXISTS LedDevInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  ledAdr VARCHAR(50), sendPort VARCHAR(20), listenPort VARCHAR(20), ledIP VARCHAR(50), otherPort VARCHAR(20),
+  ParkID VARCHAR(50) NOT NULL,
+  UNIQUE KEY (ParkID)
+);
+
+-- PC端（5001 为服务器）
+CREATE TABLE IF NOT EXISTS PcInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  pcAdr VARCHAR(50) NOT NULL, pcName VARCHAR(100), leaveTm INT, LEDCom VARCHAR(100), devCom VARCHAR(100),
+  scanCom VARCHAR(100), readCdDev VARCHAR(100), CreateRFIDCom VARCHAR(100), readCdCom VARCHAR(100),
+  createCdCom VARCHAR(100), videoModel INT, hasTckIn INT, tckInOffline INT, ReadRFIDCom VARCHAR(100),
+  ReadCitizenCom VARCHAR(100), ReadICCom VARCHAR(100), ParkID VARCHAR(50),
+  UNIQUE KEY (pcAdr)
+);
+
+-- 车牌颜色（color）与特殊车辆（SpecialCar）费率关联
+CREATE TABLE IF NOT EXISTS RatePlateColor (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  kind VARCHAR(20) NOT NULL, plateColor VARCHAR(50) NOT NULL, CommRateID VARCHAR(50), HolidayRateID VARCHAR(50),
+  WeekEndRateID VARCHAR(50), Status INT, ParkingAreaID VARCHAR(50) NOT NULL, ParkID VARCHAR(50) NOT NULL,
+  packageId VARCHAR(50) NOT NULL,
+  UNIQUE KEY (kind, plateColor, ParkingAreaID, ParkID, packageId)
+);
+
+-- 二代费率绑定关系（下载行全部列存于 RowJson）
+CREATE TABLE IF NOT EXISTS T_PAK_Rate_ToSecRate (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RateOneID_SecID VARCHAR(100) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (RateOneID_SecID)
+);
+
+-- 出口车道当前显示的车辆（车道程序写入）
+CREATE TABLE IF NOT EXISTS PressInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  devAdr VARCHAR(50) NOT NULL, carNum VARCHAR(50),
+  UNIQUE KEY (devAdr)
+);

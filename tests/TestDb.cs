@@ -30,6 +30,19 @@ namespace DownUpServiceLib.Tests
             return Program.Run(processor, json);
         }
 
+        /// <summary>
+        /// 示例程序的样例文件 example/data/名称.json
+        /// </summary>
+        public static string Sample(string name)
+        {
+            return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", name + ".json"));
+        }
+
+        public static int Sql(string sql)
+        {
+            return DbHelperMySQL.ExecuteSql(sql);
+        }
+
         public static string Value(string sql)
         {
             return DbHelperMySQL.GetSingle(sql)?.ToString();

@@ -81,4 +81,45 @@ namespace PMS.Model.businessSetting
         public string RuleId { get; set; }
         public string ParkID { get; set; }
     }
+
+    /// <summary>
+    /// 一级特殊费率
+    /// </summary>
+    public class SpecialRateInfoOne
+    {
+        public string name { get; set; }
+        public int freeTm { get; set; }
+        public float fstDayMon { get; set; }
+        public float thenDayMon { get; set; }
+        public int isForBuss { get; set; }
+        public float promotion { get; set; }
+        public string RateOneID { get; set; }
+        public int Status { get; set; }
+        public string ParkID { get; set; }
+    }
+
+    /// <summary>
+    /// 二级特殊费率（阶梯），father_id 为所属一级特殊费率
+    /// </summary>
+    public class SpecialRateOneConnInfo
+    {
+        public int id { get; set; }
+        public int father_id { get; set; }
+        public float perMon { get; set; }
+        public int perOrder { get; set; }
+        public int perTm { get; set; }
+        public string RateOneId { get; set; }
+    }
+
+    /// <summary>
+    /// 节假日
+    /// </summary>
+    public class FeteDayInfo
+    {
+        public string name { get; set; }
+        public string theDay { get; set; }
+        public decimal Discount { get; set; }
+        public int Status { get; set; }
+        public string ParkID { get; set; }
+    }
 }

@@ -24,5 +24,21 @@ namespace PMS.BLL.businessSetting
                 return 0;
             }
         }
+
+        /// <summary>
+        /// 一级费率是否已下载：返回本地id，0为未下载
+        /// </summary>
+        public int GetModelRateOneID(string RateOneID)
+        {
+            return Convert.ToInt32(DbHelperMySQL.GetSingle("SELECT id FROM RateInfoList1 WHERE RateOneID=@RateOneID", new { RateOneID }) ?? 0);
+        }
+
+        /// <summary>
+        /// 一级特殊费率是否已下载：返回本地id，0为未下载
+        /// </summary>
+        public int GetModelSpecialRateOneID(string RateOneID)
+        {
+            return Convert.ToInt32(DbHelperMySQL.GetSingle("SELECT id FROM SpecialRateInfoOne WHERE RateOneID=@RateOneID", new { RateOneID }) ?? 0);
+        }
     }
 }

@@ -7,27 +7,30 @@ using MySqlConnector;
 namespace PMS.Common.DBUtility
 {
     /// <summary>
-    /// MariaDB 数据访问：参数 @名称 取自 args 的同名属性（Model 或匿名对象）或 DataRow 的同名列
+    /// MariaDB 数据访问：参数 @名称 取自 args 的同名属性（Model 或匿名对象，先到先用）或 DataRow 的同名列
     /// </summary>
     public static class DbHelperMySQL
     {
-        private static MySqlCommand Command(MySqlConnection conn, string sql, object args)
+        private static MySqlCommand Command(MySqlConnection conn, string sql, object[] args)
         {
             MySqlCommand cmd = new MySqlCommand(sql, conn);
-            if (args is DataRow dr)
+            foreach (object arg in args ?? new object[0])
             {
-                foreach (DataColumn col in dr.Table.Columns)
+                if (arg is DataRow dr)
                 {
-                    cmd.Parameters.AddWithValue("@" + col.ColumnName, dr[col]);
-                }
-            }
-            else if (args != null)
-            {
-                foreach (PropertyInfo p in args.GetType().GetProperties())
-                {
-                    if (!cmd.Parameters.Contains("@" + p.Name))
+                    foreach (DataColumn col in dr.Table.Columns)
                     {
-                        cmd.Parameters.AddWithValue("@" + p.Name, p.GetValue(args) ?? DBNull.Value);
+                        cmd.Parameters.AddWithValue("@" + col.ColumnName, dr[col]);
+                    }
+                }
+                else if (arg != null)
+                {
+                    foreach (PropertyInfo p in arg.GetType().GetProperties())
+                    {
+                        if (!cmd.Parameters.Contains("@" + p.Name))
+                        {
+                            cmd.Parameters.AddWithValue("@" + p.Name, p.GetValue(arg) ?? (p.PropertyType == typeof(string) ? "" : DBNull.Value));
+                        }
                     }
                 }
             }
@@ -37,7 +40,7 @@ namespace PMS.Common.DBUtility
         /// <summary>
         /// 执行SQL，返回影响行数
         /// </summary>
-        public static int ExecuteSql(string sql, object args = null)
+        public static int ExecuteSql(string sql, params object[] args)
         {
             using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
             {
@@ -49,7 +52,7 @@ namespace PMS.Common.DBUtility
         /// <summary>
         /// 执行SQL，返回第一行第一列
         /// </summary>
-        public static object GetSingle(string sql, object args = null)
+        public static object GetSingle(string sql, params object[] args)
         {
             using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
             {
@@ -68,7 +71,7 @@ namespace PMS.Common.DBUtility
             {
                 conn.Open();
                 DataSet ds = new DataSet();
-                new MySqlDataAdapter(Command(conn, sql, args)).Fill(ds, tableName);
+                new MySqlDataAdapter(Command(conn, sql, new[] { args })).Fill(ds, tableName);
                 return ds;
             }
         }
@@ -76,9 +79,15 @@ namespace PMS.Common.DBUtility
         /// <summary>
         /// 查询第一行并转为Model，无数据返回null
         /// </summary>
-        public static T GetModel<T>(string sql, object args = null) where T : new()
+        public static T GetModel<T>(string sql, params object[] args) where T : new()
         {
-            DataTable dt = Query(sql, args).Tables[0];
+            DataTable dt;
+            using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
+            {
+                conn.Open();
+                dt = new DataTable();
+                new MySqlDataAdapter(Command(conn, sql, args)).Fill(dt);
+            }
             if (dt.Rows.Count == 0)
             {
                 return default(T);
@@ -99,8 +108,8 @@ namespace PMS.Common.DBUtility
         /// 按表的唯一键添加或更新（云端同一条数据再次下载时更新），返回记录id
         /// </summary>
         /// <param name="table">表名</param>
-        /// <param name="columns">写入的列，逗号分隔，取自 args 的同名属性</param>
-        public static int Save(string table, string columns, object args)
+        /// <param name="columns">写入的列，逗号分隔，取自 args 的同名属性或列</param>
+        public static int Save(string table, string columns, params object[] args)
         {
             string[] cols = columns.Split(',').Select(c => c.Trim()).ToArray();
             string sql = "INSERT INTO " + table + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols)
