@@ -186,3 +186,88 @@ CREATE TABLE IF NOT EXISTS PressInfo (
   devAdr VARCHAR(50) NOT NULL, carNum VARCHAR(50),
   UNIQUE KEY (devAdr)
 );
+
+-- 进出口设备
+CREATE TABLE IF NOT EXISTS DevConnDevInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  devAdr VARCHAR(50) NOT NULL, devStatus INT, areaName VARCHAR(100), devWay VARCHAR(20), tckDevAdr VARCHAR(50),
+  cdDevAdr VARCHAR(50), devName VARCHAR(100), areaKd1_id INT, AreaId INT, AlarmIP VARCHAR(50), devTag VARCHAR(20),
+  ParkingAreaID VARCHAR(50), Status INT, ServerPC VARCHAR(50), ClientPC VARCHAR(50), DevIP VARCHAR(50),
+  BackUpCameraIP VARCHAR(50), ETCIP VARCHAR(50), HealthCode_Id VARCHAR(50), cameraType VARCHAR(50),
+  cameraUserName VARCHAR(50), cameraPassword VARCHAR(50), ParkID VARCHAR(50), CameraSerialno VARCHAR(100),
+  UNIQUE KEY (devAdr)
+);
+
+-- PC端与设备的绑定
+CREATE TABLE IF NOT EXISTS DevSetting (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  devAdr VARCHAR(50) NOT NULL, pcAdr VARCHAR(50) NOT NULL, status INT,
+  UNIQUE KEY (devAdr, pcAdr)
+);
+
+-- 车道限制卡位
+CREATE TABLE IF NOT EXISTS DevLimitInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  DevAdr VARCHAR(50) NOT NULL, TempCard INT, MonthCard INT, AddMonCard INT, ETCCard INT, NumCard INT, BusinessCard INT,
+  UNIQUE KEY (DevAdr)
+);
+
+-- LED 控制卡（addStr2 为设备编号）
+CREATE TABLE IF NOT EXISTS ControlCard (
+  CardAddress INT AUTO_INCREMENT PRIMARY KEY,
+  addStr1 VARCHAR(50), addStr2 VARCHAR(50), CardType INT, CommunicationMode INT, NetPort INT, SerialBaud VARCHAR(20),
+  ScreemHeight INT, ScreemWidth INT, IpAddress VARCHAR(50), LEDColor VARCHAR(20), SoundVolume INT
+);
+
+-- 控制卡下的 LED 屏（name 为设备编号）
+CREATE TABLE IF NOT EXISTS LEDInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(50), cardAdr INT, screeHeight INT, screeWidth INT, x_index INT, y_index INT, area VARCHAR(50), direction INT
+);
+
+-- 自助缴费设备
+CREATE TABLE IF NOT EXISTS PayStation (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  PayStationID VARCHAR(50) NOT NULL, Name VARCHAR(100), SerialNumber VARCHAR(100), Type VARCHAR(20),
+  ParkingAreaID VARCHAR(50), HeartbeatInterval INT, LeaveTm INT, DelState INT, IsCenter INT, DevIP VARCHAR(50),
+  ParkInfoID VARCHAR(50),
+  UNIQUE KEY (PayStationID)
+);
+
+-- 权限
+CREATE TABLE IF NOT EXISTS ParkPmt (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(50) NOT NULL,
+  UNIQUE KEY (name)
+);
+
+-- 职位
+CREATE TABLE IF NOT EXISTS EmpRole (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(50), pmt_id INT
+);
+
+-- 岗亭收费员账户
+CREATE TABLE IF NOT EXISTS Employments (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  uCode VARCHAR(50) NOT NULL, uRole_id INT, uName VARCHAR(50), uPwd VARCHAR(100), uPhoto VARCHAR(200),
+  isAdmin INT, uAreaType INT, collector_status INT, RoleID VARCHAR(50), ParkID VARCHAR(50),
+  UNIQUE KEY (uCode)
+);
+
+-- 功能按钮、菜单、角色组（下载行全部列存于 RowJson）
+CREATE TABLE IF NOT EXISTS WebFunctionPower (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  FuncID VARCHAR(50) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (FuncID)
+);
+CREATE TABLE IF NOT EXISTS WebPower (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  WebID VARCHAR(50) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (WebID)
+);
+CREATE TABLE IF NOT EXISTS WebPower_Role (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RoleID VARCHAR(50) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (RoleID)
+);

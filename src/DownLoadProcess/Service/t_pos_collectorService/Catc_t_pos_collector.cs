@@ -211,7 +211,7 @@ namespace DownUpServiceLib
                     pmt_id = pmt_id
                 };
                 uRole_id = roleBusiness.Add(role);
-                if (addResult != 0)
+                if (uRole_id != 0)
                 {
                     ExLog.ExceptionLog(role.name + "添加成功");
                     return true;

@@ -10,6 +10,14 @@ namespace PMS.BLL.areaSetting
     public class AreaKd1Business
     {
         /// <summary>
+        /// 区域是否已下载：返回本地区域id，0为未下载（parkId为空时不限停车场）
+        /// </summary>
+        public int GetModelAreaID(string ParkingAreaID, string parkId)
+        {
+            return Convert.ToInt32(DbHelperMySQL.GetSingle("SELECT id FROM AreaKd1 WHERE ParkingAreaID=@ParkingAreaID AND (@parkId='' OR ParkID=@parkId)", new { ParkingAreaID, parkId }) ?? 0);
+        }
+
+        /// <summary>
         /// 云端下载区域及其分区：按ParkingAreaID添加或更新，返回区域id，0为失败
         /// </summary>
         public int AreaKd_ADD_Cloud_Tao(Model.areaSetting.AreaKd1 model, Model.areaSetting.AreaKd2 model2)

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -120,7 +119,7 @@ namespace PMS.BLL.sysSetting
         {
             try
             {
-                DbHelperMySQL.Save("T_PAK_Rate_ToSecRate", "RateOneID_SecID,RowJson", dr, new { RowJson = RowJson(dr) });
+                DbHelperMySQL.Save("T_PAK_Rate_ToSecRate", "RateOneID_SecID,RowJson", dr, new { RowJson = DbHelperMySQL.RowJson(dr) });
                 return 1;
             }
             catch (Exception ex)
@@ -128,14 +127,6 @@ namespace PMS.BLL.sysSetting
                 ExLog.ExceptionLog(ex.ToString());
                 return 0;
             }
-        }
-
-        /// <summary>
-        /// 下载行的全部列（JSON）
-        /// </summary>
-        private static string RowJson(DataRow dr)
-        {
-            return JsonConvert.SerializeObject(dr.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dr[c]));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using MySqlConnector;
+using Newtonsoft.Json;
 
 namespace PMS.Common.DBUtility
 {
@@ -102,6 +103,14 @@ namespace PMS.Common.DBUtility
                 }
             }
             return model;
+        }
+
+        /// <summary>
+        /// 下载行的全部列（JSON），存于 RowJson 列
+        /// </summary>
+        public static string RowJson(DataRow dr)
+        {
+            return JsonConvert.SerializeObject(dr.Table.Columns.Cast<DataColumn>().ToDictionary(c => c.ColumnName, c => dr[c]));
         }
 
         /// <summary>
