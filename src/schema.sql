@@ -50,10 +50,10 @@ CREATE TABLE IF NOT EXISTS MonCdToDevInfo (
   UNIQUE KEY (cdId, areaId)
 );
 
--- 月租（群组）主副车牌
+-- 月租（群组）主副车牌；月租订单的副车牌 cdId 为订单号
 CREATE TABLE IF NOT EXISTS MonCdOtherPlate (
   id INT AUTO_INCREMENT PRIMARY KEY,
-  cdId VARCHAR(50) NOT NULL, othercdId VARCHAR(50) NOT NULL, ParkID VARCHAR(50),
+  cdId VARCHAR(50) NOT NULL, othercdId VARCHAR(50) NOT NULL, Status INT, ParkID VARCHAR(50),
   UNIQUE KEY (cdId, othercdId)
 );
 
@@ -270,4 +270,89 @@ CREATE TABLE IF NOT EXISTS WebPower_Role (
   id INT AUTO_INCREMENT PRIMARY KEY,
   RoleID VARCHAR(50) NOT NULL, RowJson TEXT,
   UNIQUE KEY (RoleID)
+);
+
+-- 月租类型（月租包）
+CREATE TABLE IF NOT EXISTS MonCdKdInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), psbkSta INT, shouldPay FLOAT, months INT, IntervalTm INT, feteDaySta INT, restDaySta INT,
+  MonKdID VARCHAR(50) NOT NULL, Status INT, PaytmType INT, RateId VARCHAR(50), ClearTag INT, st_tm DATETIME,
+  ov_tm DATETIME, Spaces INT, AlarmMon DECIMAL(10,2), LeftMon DECIMAL(10,2), AllAddMon DECIMAL(10,2),
+  ParkID VARCHAR(50), LEDShow VARCHAR(200), LEDVoice VARCHAR(200),
+  UNIQUE KEY (MonKdID)
+);
+
+-- 月租/群组类型（RuleId 为空）与区域收费规则（RuleId）的限制时段
+CREATE TABLE IF NOT EXISTS MonCdLimitTmInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  kd_id INT, MonKdID VARCHAR(50) NOT NULL, RuleId VARCHAR(50) NOT NULL, Monday VARCHAR(100), Tuesday VARCHAR(100),
+  Wednesday VARCHAR(100), Thursday VARCHAR(100), Friday VARCHAR(100), Saturday VARCHAR(100), Sunday VARCHAR(100),
+  LimDay VARCHAR(100), IsFreeHolidays VARCHAR(10), ParkID VARCHAR(50),
+  UNIQUE KEY (MonKdID, RuleId)
+);
+
+-- 月租类型关联的区域
+CREATE TABLE IF NOT EXISTS MonKdToArea (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  packageId VARCHAR(50) NOT NULL, areaId VARCHAR(50) NOT NULL,
+  UNIQUE KEY (packageId, areaId)
+);
+
+-- 区域收费规则（下载行全部列存于 RowJson）
+CREATE TABLE IF NOT EXISTS AreaRule (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  RuleId VARCHAR(50) NOT NULL, RuleName VARCHAR(100), RowJson TEXT,
+  UNIQUE KEY (RuleId)
+);
+
+-- 月租类型与区域收费规则的绑定
+CREATE TABLE IF NOT EXISTS MonToAreaRule (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  packageId VARCHAR(50) NOT NULL, RuleId VARCHAR(50) NOT NULL,
+  UNIQUE KEY (packageId, RuleId)
+);
+
+-- 群组类型
+CREATE TABLE IF NOT EXISTS TmpCdKdInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  name VARCHAR(100), deposit INT, cloud_rateId VARCHAR(50), rateId INT, MonKdID VARCHAR(50) NOT NULL,
+  settle_tag INT, Status INT, ParkID VARCHAR(50),
+  UNIQUE KEY (MonKdID)
+);
+
+-- 群组客户
+CREATE TABLE IF NOT EXISTS TmpCdBscInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  kd_id INT, cdId VARCHAR(50) NOT NULL, cdCode VARCHAR(50), st_tm VARCHAR(30), ov_tm VARCHAR(30),
+  MonKdID VARCHAR(50), Status INT, cdTag INT, IsOpen INT, ParkID VARCHAR(50),
+  UNIQUE KEY (cdId)
+);
+
+-- 临时车进出记录（dealTag 0 为在场），车道程序写入
+CREATE TABLE IF NOT EXISTS TmpCdInOutInfoTemp (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  cd_id VARCHAR(50), serialNum VARCHAR(100) NOT NULL, inTm DATETIME, inPic VARCHAR(200), inUserCode VARCHAR(50),
+  inDevAdr VARCHAR(50), inCarNo VARCHAR(50), outTm DATETIME, payTm DATETIME, deadline DATETIME,
+  outDevAdr VARCHAR(50), dealTag INT DEFAULT 0, payTag INT DEFAULT 0, remarks VARCHAR(100), parkId VARCHAR(50),
+  UNIQUE KEY (serialNum)
+);
+
+-- 临时车内嵌区域进出记录
+CREATE TABLE IF NOT EXISTS TmpCdInOutInAreaInfoTemp LIKE TmpCdInOutInfoTemp;
+
+-- 月租车进出记录（dealTag 0 为在场；payTag 0 且有 deadline 为待缴费，按临停计费至 deadline）
+CREATE TABLE IF NOT EXISTS MonCdInOutInfoTemp (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  cdId VARCHAR(50), serialNum VARCHAR(100) NOT NULL, inTm DATETIME, inPic VARCHAR(200), inUserCode VARCHAR(50),
+  inDevAdr VARCHAR(50), inCarNo VARCHAR(50), outTm DATETIME, payTm DATETIME, deadline DATETIME,
+  outDevAdr VARCHAR(50), dealTag INT DEFAULT 0, payTag INT DEFAULT 0, remarks VARCHAR(100), ParkID VARCHAR(50),
+  UNIQUE KEY (serialNum)
+);
+
+-- 月租车内嵌区域进出记录
+CREATE TABLE IF NOT EXISTS MonCdInOutInAreaInfoTemp (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  cdId VARCHAR(50), serialNum VARCHAR(100) NOT NULL, inTm DATETIME, inDevAdr VARCHAR(50), inUserCode VARCHAR(50),
+  inPic VARCHAR(200), inCarNo VARCHAR(50),
+  UNIQUE KEY (serialNum)
 );

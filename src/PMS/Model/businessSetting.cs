@@ -122,4 +122,84 @@ namespace PMS.Model.businessSetting
         public int Status { get; set; }
         public string ParkID { get; set; }
     }
+
+    /// <summary>
+    /// 月租类型（月租包）
+    /// </summary>
+    public class MonCdKdInfo
+    {
+        public string name { get; set; }
+        public int psbkSta { get; set; }
+        public float shouldPay { get; set; }
+        public int months { get; set; }
+        public int IntervalTm { get; set; }
+        public int feteDaySta { get; set; }
+        public int restDaySta { get; set; }
+        public string MonKdID { get; set; }
+        public int Status { get; set; }
+        public int PaytmType { get; set; }
+        public string RateId { get; set; }
+        public int ClearTag { get; set; }
+        public DateTime? st_tm { get; set; }
+        public DateTime? ov_tm { get; set; }
+        public int Spaces { get; set; }
+        public decimal AlarmMon { get; set; }
+        public decimal LeftMon { get; set; }
+        public decimal AllAddMon { get; set; }
+        public string ParkID { get; set; }
+        public string LEDShow { get; set; }
+        public string LEDVoice { get; set; }
+    }
+
+    /// <summary>
+    /// 月租客户（月卡），每个订单一条
+    /// </summary>
+    public class MonCdBscInfo
+    {
+        public string cdId { get; set; }
+        public string orderId { get; set; }
+        public DateTime st_tm { get; set; }
+        public DateTime ov_tm { get; set; }
+        public string outStatus { get; set; }
+        public string inStatus { get; set; }
+        public int Spaces { get; set; }
+        public int Status { get; set; }
+        public string MonKdID { get; set; }
+        public int kd_id { get; set; }
+        public decimal LeftMon { get; set; }
+        public float allAddMon { get; set; }
+        public string ParkID { get; set; }
+    }
+
+    /// <summary>
+    /// 群组类型
+    /// </summary>
+    public class TmpCdKdInfo
+    {
+        public string name { get; set; }
+        public int deposit { get; set; }
+        public string cloud_rateId { get; set; }
+        public int rateId { get; set; }
+        public string MonKdID { get; set; }
+        public int settle_tag { get; set; }
+        public int Status { get; set; }
+        public string ParkID { get; set; }
+    }
+
+    /// <summary>
+    /// 群组客户
+    /// </summary>
+    public class TmpCdBscInfo
+    {
+        public int kd_id { get; set; }
+        public string cdId { get; set; }
+        public string cdCode { get; set; }
+        public string st_tm { get; set; }
+        public string ov_tm { get; set; }
+        public string MonKdID { get; set; }
+        public int Status { get; set; }
+        public int cdTag { get; set; }
+        public int IsOpen { get; set; }
+        public string ParkID { get; set; }
+    }
 }

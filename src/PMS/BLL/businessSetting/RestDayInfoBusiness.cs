@@ -10,6 +10,8 @@ namespace PMS.BLL.businessSetting
     /// </summary>
     public class RestDayInfoBusiness
     {
+        private const string Columns = "Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday,RestID,ParkID";
+
         /// <summary>
         /// 获取停车场的双休日设置
         /// </summary>
@@ -25,7 +27,7 @@ namespace PMS.BLL.businessSetting
         {
             try
             {
-                return DbHelperMySQL.ExecuteSql("UPDATE RestDayInfo SET Monday=@Monday,Tuesday=@Tuesday,Wednesday=@Wednesday,Thursday=@Thursday,Friday=@Friday,Saturday=@Saturday,Sunday=@Sunday,RestID=@RestID WHERE ParkID=@ParkID", model) > 0;
+                return DbHelperMySQL.Update("RestDayInfo", Columns, "ParkID=@ParkID", model) > 0;
             }
             catch (Exception ex)
             {
@@ -41,7 +43,7 @@ namespace PMS.BLL.businessSetting
         {
             try
             {
-                return DbHelperMySQL.Save("RestDayInfo", "Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday,RestID,ParkID", model);
+                return DbHelperMySQL.Save("RestDayInfo", Columns, model);
             }
             catch (Exception ex)
             {

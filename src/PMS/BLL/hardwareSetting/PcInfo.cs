@@ -42,7 +42,7 @@ namespace PMS.BLL.hardwareSetting
         {
             try
             {
-                return DbHelperMySQL.ExecuteSql("UPDATE PcInfo SET " + string.Join(",", Array.ConvertAll(Columns.Split(','), c => c + "=@" + c)) + " WHERE pcAdr=@pcAdr", model) > 0;
+                return DbHelperMySQL.Update("PcInfo", Columns, "pcAdr=@pcAdr", model) > 0;
             }
             catch (Exception ex)
             {

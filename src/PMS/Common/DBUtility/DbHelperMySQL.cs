@@ -8,7 +8,8 @@ using Newtonsoft.Json;
 namespace PMS.Common.DBUtility
 {
     /// <summary>
-    /// MariaDB 数据访问：参数 @名称 取自 args 的同名属性（Model 或匿名对象，先到先用）或 DataRow 的同名列
+    /// MariaDB 数据访问：参数 @名称 取自 args 的同名属性（Model 或匿名对象，先到先用）或 DataRow 的同名列；
+    /// 属性为 null 的文本写为空串，未设置的时间（DateTime.MinValue）写为 NULL
     /// </summary>
     public static class DbHelperMySQL
     {
@@ -30,7 +31,8 @@ namespace PMS.Common.DBUtility
                     {
                         if (!cmd.Parameters.Contains("@" + p.Name))
                         {
-                            cmd.Parameters.AddWithValue("@" + p.Name, p.GetValue(arg) ?? (p.PropertyType == typeof(string) ? "" : DBNull.Value));
+                            object value = p.GetValue(arg) ?? (p.PropertyType == typeof(string) ? "" : DBNull.Value);
+                            cmd.Parameters.AddWithValue("@" + p.Name, value.Equals(DateTime.MinValue) ? DBNull.Value : value);
                         }
                     }
                 }
@@ -125,6 +127,16 @@ namespace PMS.Common.DBUtility
                 + ") ON DUPLICATE KEY UPDATE id=LAST_INSERT_ID(id)" + string.Concat(cols.Select(c => "," + c + "=VALUES(" + c + ")"))
                 + "; SELECT LAST_INSERT_ID();";
             return Convert.ToInt32(GetSingle(sql, args));
+        }
+
+        /// <summary>
+        /// 按条件更新所列的列，返回影响行数
+        /// </summary>
+        /// <param name="columns">更新的列，逗号分隔，取自 args 的同名属性或列</param>
+        /// <param name="where">条件，如 serialNum=@serialNum</param>
+        public static int Update(string table, string columns, string where, params object[] args)
+        {
+            return ExecuteSql("UPDATE " + table + " SET " + string.Join(",", columns.Split(',').Select(c => c.Trim() + "=@" + c.Trim())) + " WHERE " + where, args);
         }
     }
 }

@@ -1,0 +1,29 @@
+using System;
+using Common;
+using PMS.Common.DBUtility;
+
+namespace PMS.BLL.businessSetting
+{
+    /// <summary>
+    /// 群组客户
+    /// </summary>
+    public class TmpCdBscInfoBusiness
+    {
+        /// <summary>
+        /// 云端下载群组客户：kd_id 取其群组类型，按cdId添加或更新，返回id，0为失败
+        /// </summary>
+        public int Add_Cloud(Model.businessSetting.TmpCdBscInfo model)
+        {
+            try
+            {
+                model.kd_id = Convert.ToInt32(DbHelperMySQL.GetSingle("SELECT id FROM TmpCdKdInfo WHERE MonKdID=@MonKdID", model) ?? 0);
+                return DbHelperMySQL.Save("TmpCdBscInfo", "kd_id,cdId,cdCode,st_tm,ov_tm,MonKdID,Status,cdTag,IsOpen,ParkID", model);
+            }
+            catch (Exception ex)
+            {
+                ExLog.ExceptionLog(ex.ToString());
+                return 0;
+            }
+        }
+    }
+}
