@@ -356,3 +356,38 @@ CREATE TABLE IF NOT EXISTS MonCdInOutInAreaInfoTemp (
   inPic VARCHAR(200), inCarNo VARCHAR(50),
   UNIQUE KEY (serialNum)
 );
+
+-- 黑名单（1）、白名单（2）、残疾车（3），下载行全部列存于 RowJson
+CREATE TABLE IF NOT EXISTS CarkitBlackList (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  CarkitNo VARCHAR(50) NOT NULL, SpecialClass VARCHAR(10) NOT NULL, Status INT, RowJson TEXT,
+  UNIQUE KEY (CarkitNo, SpecialClass)
+);
+
+-- 旧版黑名单
+CREATE TABLE IF NOT EXISTS AllCdInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  plate VARCHAR(50) NOT NULL, blackType VARCHAR(10), areaId VARCHAR(50) NOT NULL,
+  UNIQUE KEY (plate, areaId)
+);
+
+-- ETC 授权
+CREATE TABLE IF NOT EXISTS ETCList (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  CarNo VARCHAR(50) NOT NULL, Status VARCHAR(10), CTm VARCHAR(30), ParkID VARCHAR(50),
+  UNIQUE KEY (CarNo)
+);
+
+-- 内部车辆（下载行全部列存于 RowJson）
+CREATE TABLE IF NOT EXISTS road_within_special_vehicle (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  plate_number VARCHAR(50) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (plate_number)
+);
+
+-- 预约车辆（下载行全部列存于 RowJson）
+CREATE TABLE IF NOT EXISTS T_Trade_CouponInfo_Plate (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  car_no VARCHAR(50) NOT NULL, RowJson TEXT,
+  UNIQUE KEY (car_no)
+);

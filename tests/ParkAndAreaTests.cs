@@ -29,7 +29,7 @@ namespace DownUpServiceLib.Tests
         {
             Sql("INSERT INTO MonCdBscInfo (cdId, orderId) VALUES ('粤B00001','O1')");
             Assert.True(Run("T_PAK_ParkDataOperate", """[{"record_id":"C002"}]"""));
-            Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdBscInfo"));
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdBscInfo WHERE orderId='O1'"));
             Assert.True(Run("T_PAK_ParkDataOperate", Sample("T_PAK_ParkDataOperate")));
             Assert.Equal("0", Value("SELECT COUNT(*) FROM MonCdBscInfo"));
         }

@@ -14,7 +14,7 @@ namespace DownUpServiceLib
             return false;
         }
         public static readonly MonCdInOutInfoTemp monCdInOutInfoTemp = new MonCdInOutInfoTemp();
-        public static readonly DevConnDevInfo connDevInfo = new DevConnDevInfo();
+        public static readonly PMS.BLL.hardwareSetting.DevConnDevInfo connDevInfo = new();
         /// <summary>
         /// 处理交易同步信息
         /// </summary>
@@ -149,7 +149,7 @@ namespace DownUpServiceLib
                                 var connDevInfoModel=connDevInfo.GetParkIdByDev(infos[5]);
                                 if (dt != null)
                                 {
-                                    parkId = dt.Rows[0]["ParkID"].ToString();
+                                    parkId = dt.Rows[i]["ParkID"].ToString();
                                 }
                                 //月租入场信息
                                 if (serialnum.StartsWith("YZ"))

@@ -24,5 +24,13 @@ namespace PMS.BLL.hardwareSetting
                 return false;
             }
         }
+
+        /// <summary>
+        /// 设备所属停车场
+        /// </summary>
+        public string GetParkIdByDev(string devAdr)
+        {
+            return (string)DbHelperMySQL.GetSingle("SELECT ParkID FROM DevConnDevInfo WHERE devAdr=@devAdr", new { devAdr });
+        }
     }
 }

@@ -48,5 +48,55 @@ namespace PMS.BLL.parkCharges
         {
             return DbHelperMySQL.Update("TmpCdInOutInAreaInfoTemp", Columns, "serialNum=@serialNum", model) > 0;
         }
+
+        /// <summary>
+        /// 流水号所在的表：YZ 开头为月租表，否则为临时表
+        /// </summary>
+        private static string Table(string serialNum)
+        {
+            return serialNum.StartsWith("YZ") ? "MonCdInOutInfoTemp" : "TmpCdInOutInfoTemp";
+        }
+
+        /// <summary>
+        /// 按流水号获取未完成的记录（YZ 开头在月租表），无则返回null
+        /// </summary>
+        public Model.parkCharges.TmpCdInOutInfoTemp GetModelBySerialNum(string serialNum)
+        {
+            string plate = serialNum.StartsWith("YZ") ? "cdId AS cd_id" : "cd_id";
+            return DbHelperMySQL.GetModel<Model.parkCharges.TmpCdInOutInfoTemp>("SELECT *, " + plate + " FROM " + Table(serialNum) + " WHERE serialNum=@serialNum AND dealTag=0", new { serialNum });
+        }
+
+        /// <summary>
+        /// 删除交易记录
+        /// </summary>
+        public bool AllCdInfo_DeleteBySerialNum(string serialNum, int tag)
+        {
+            return DbHelperMySQL.ExecuteSql("DELETE FROM " + Table(serialNum) + " WHERE serialNum=@serialNum", new { serialNum }) > 0;
+        }
+
+        /// <summary>
+        /// 修改交易记录的车牌（及车牌图片）
+        /// </summary>
+        public bool AllCdInfo_UpdateBySerialNum(string serialNum, string plate, string platePic, int tag)
+        {
+            string plateColumn = serialNum.StartsWith("YZ") ? "cdId" : "cd_id";
+            return DbHelperMySQL.ExecuteSql("UPDATE " + Table(serialNum) + " SET " + plateColumn + "=@plate, inCarNo=@plate, inPic=IF(@platePic='', inPic, @platePic) WHERE serialNum=@serialNum", new { serialNum, plate, platePic }) > 0;
+        }
+
+        /// <summary>
+        /// 交易记录离场
+        /// </summary>
+        public bool AllCdInfo_ExitBySerialNum(string serialNum, int tag)
+        {
+            return DbHelperMySQL.ExecuteSql("UPDATE " + Table(serialNum) + " SET dealTag=1, outTm=IFNULL(outTm, NOW()) WHERE serialNum=@serialNum", new { serialNum }) > 0;
+        }
+
+        /// <summary>
+        /// 交易记录恢复为在场
+        /// </summary>
+        public bool AllCdInfo_EntryBySerialNum(string serialNum, int tag)
+        {
+            return DbHelperMySQL.ExecuteSql("UPDATE " + Table(serialNum) + " SET dealTag=0, outTm=NULL, outDevAdr='' WHERE serialNum=@serialNum", new { serialNum }) > 0;
+        }
     }
 }

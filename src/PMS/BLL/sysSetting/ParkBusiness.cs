@@ -128,5 +128,45 @@ namespace PMS.BLL.sysSetting
                 return 0;
             }
         }
+
+        /// <summary>
+        /// 内部车辆：按plate_number添加或更新，del_flag 1 删除；1为成功
+        /// </summary>
+        public int AddCatc_t_road_within_special_vehicle(DataRow dr)
+        {
+            return SaveOrRemove("road_within_special_vehicle", "plate_number", dr, dr["del_flag"].ToString() == "1");
+        }
+
+        /// <summary>
+        /// 预约车辆：按car_no添加或更新，status 1 删除；1为成功
+        /// </summary>
+        public int AddT_Trade_CouponInfo_Plate(DataRow dr)
+        {
+            return SaveOrRemove("T_Trade_CouponInfo_Plate", "car_no", dr, dr["status"].ToString() == "1");
+        }
+
+        /// <summary>
+        /// 按编号列保存下载行（全部列存于 RowJson）或删除，1为成功
+        /// </summary>
+        private static int SaveOrRemove(string table, string key, DataRow dr, bool remove)
+        {
+            try
+            {
+                if (remove)
+                {
+                    DbHelperMySQL.ExecuteSql("DELETE FROM " + table + " WHERE " + key + "=@" + key, dr);
+                }
+                else
+                {
+                    DbHelperMySQL.Save(table, key + ",RowJson", dr, new { RowJson = DbHelperMySQL.RowJson(dr) });
+                }
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                ExLog.ExceptionLog(ex.ToString());
+                return 0;
+            }
+        }
     }
 }
