@@ -334,6 +334,8 @@ CREATE TABLE IF NOT EXISTS TmpCdInOutInfoTemp (
   cd_id VARCHAR(50), serialNum VARCHAR(100) NOT NULL, inTm DATETIME, inPic VARCHAR(200), inUserCode VARCHAR(50),
   inDevAdr VARCHAR(50), inCarNo VARCHAR(50), outTm DATETIME, payTm DATETIME, deadline DATETIME,
   outDevAdr VARCHAR(50), dealTag INT DEFAULT 0, payTag INT DEFAULT 0, remarks VARCHAR(100), parkId VARCHAR(50),
+  rateId INT,
+  leaveTm INT, shouldPay DECIMAL(10,2), ptickets DECIMAL(10,2), payPcAdr VARCHAR(50), cashierCode VARCHAR(50),
   UNIQUE KEY (serialNum)
 );
 
@@ -346,6 +348,7 @@ CREATE TABLE IF NOT EXISTS MonCdInOutInfoTemp (
   cdId VARCHAR(50), serialNum VARCHAR(100) NOT NULL, inTm DATETIME, inPic VARCHAR(200), inUserCode VARCHAR(50),
   inDevAdr VARCHAR(50), inCarNo VARCHAR(50), outTm DATETIME, payTm DATETIME, deadline DATETIME,
   outDevAdr VARCHAR(50), dealTag INT DEFAULT 0, payTag INT DEFAULT 0, remarks VARCHAR(100), ParkID VARCHAR(50),
+  leaveTm INT, shouldPay DECIMAL(10,2), ptickets DECIMAL(10,2), payPcAdr VARCHAR(50), cashierCode VARCHAR(50),
   UNIQUE KEY (serialNum)
 );
 
@@ -390,4 +393,56 @@ CREATE TABLE IF NOT EXISTS T_Trade_CouponInfo_Plate (
   id INT AUTO_INCREMENT PRIMARY KEY,
   car_no VARCHAR(50) NOT NULL, RowJson TEXT,
   UNIQUE KEY (car_no)
+);
+
+-- 优惠券绑定（trans_serialNum 为交易流水号，status 0 绑定、1 解绑）
+CREATE TABLE IF NOT EXISTS T_Trade_CouponInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  serialNum VARCHAR(100) NOT NULL, trans_serialNum VARCHAR(100), parkId VARCHAR(50), car_no VARCHAR(50),
+  coupon_amount DECIMAL(10,2), coupon_discount DECIMAL(10,2), coupon_time INT, status INT, use_time VARCHAR(30),
+  addmonId VARCHAR(50), actual_coupon_amount DECIMAL(10,2), actual_coupon_discount DECIMAL(10,2),
+  actual_coupon_time INT, coupon_rateId VARCHAR(50), DiscountType INT, DisTimeType INT, CanUseTmForFree INT,
+  MerchantName VARCHAR(100), DiscountTypeName VARCHAR(100), EmploymentsName VARCHAR(100), RelieveTm VARCHAR(30),
+  UNIQUE KEY (serialNum)
+);
+
+-- 优惠券与优惠基本信息的关联
+CREATE TABLE IF NOT EXISTS T_Trade_CouponInfo_BscInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  serialNum VARCHAR(100) NOT NULL, T_PAK_DiscountInfoID VARCHAR(50) NOT NULL,
+  UNIQUE KEY (serialNum, T_PAK_DiscountInfoID)
+);
+
+-- 优惠基本信息
+CREATE TABLE IF NOT EXISTS T_PAK_DiscountInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  SerialNum VARCHAR(100), ValidityStartTm DATETIME, ValidityEndTm DATETIME, merchant_id VARCHAR(50),
+  T_PAK_DiscountInfoID VARCHAR(50) NOT NULL, Remark VARCHAR(200), TypeID VARCHAR(50), UserID VARCHAR(50),
+  Name VARCHAR(100), DealTag INT, Code VARCHAR(50), AddMsg1 VARCHAR(200), AddMsg2 VARCHAR(200), AddMsg3 VARCHAR(200),
+  MTime DATETIME, ParkId VARCHAR(50),
+  UNIQUE KEY (T_PAK_DiscountInfoID)
+);
+
+-- 优惠类型的时间段
+CREATE TABLE IF NOT EXISTS T_PAK_DiscountType_TimePoint (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  T_PAK_DiscountTypeID VARCHAR(50) NOT NULL, S_TimePoint VARCHAR(20) NOT NULL, E_TimePoint VARCHAR(20), ParkId VARCHAR(50),
+  UNIQUE KEY (T_PAK_DiscountTypeID, S_TimePoint)
+);
+
+-- 长期优惠券绑定（Status 0 绑定、1 解绑）
+CREATE TABLE IF NOT EXISTS T_Trade_CouponInfo_LTFreeInfo (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  LTFreeID VARCHAR(50) NOT NULL, ParkId VARCHAR(50), Car_no VARCHAR(50), Merchant VARCHAR(50), Status INT,
+  StartTm VARCHAR(30), EndTm VARCHAR(30), DiscountTypeID VARCHAR(50), EmploymentsId VARCHAR(50), CTm VARCHAR(30),
+  MerchantName VARCHAR(100), DiscountTypeName VARCHAR(100), EmploymentsName VARCHAR(100), RelieveTm VARCHAR(30),
+  UNIQUE KEY (LTFreeID)
+);
+
+-- 临时车缴费记录（出口要求缴费时由车道程序写入；AddMsg3 为缴费时间，为空即未缴）
+CREATE TABLE IF NOT EXISTS AddMonToTmpDealTemp (
+  id INT AUTO_INCREMENT PRIMARY KEY,
+  serialNum VARCHAR(100), addMon DECIMAL(10,2), addMonReal DECIMAL(10,2), ptickets DECIMAL(10,2), addMonTm INT,
+  AddMsg1 VARCHAR(50), AddMsg3 VARCHAR(30), Remark VARCHAR(50), addMonUserCode VARCHAR(50),
+  AddMonChange DECIMAL(10,2), ParkId VARCHAR(50)
 );

@@ -21,6 +21,14 @@ namespace PMS.BLL.businessSetting
         }
 
         /// <summary>
+        /// 按本地id获取月租类型（费率 RateId、缴费方式 PaytmType），不存在返回null
+        /// </summary>
+        public Model.businessSetting.MonCdKdInfo GetModel(int kd_id, int kdType)
+        {
+            return DbHelperMySQL.GetModel<Model.businessSetting.MonCdKdInfo>("SELECT * FROM MonCdKdInfo WHERE id=@kd_id", new { kd_id });
+        }
+
+        /// <summary>
         /// 云端下载月租类型及其限制时段：按MonKdID添加或更新，返回id，0为失败
         /// </summary>
         public int Add_Cloud(Model.businessSetting.MonCdKdInfo model, Model.businessSetting.MonCdLimitTmInfo limitTm)

@@ -26,6 +26,14 @@ namespace PMS.BLL.parkCharges
         }
 
         /// <summary>
+        /// 按流水号更新记录：type 0 临时表，2 月租表
+        /// </summary>
+        public bool Update(Model.parkCharges.TmpCdInOutInfoTemp model, int type)
+        {
+            return DbHelperMySQL.Update(type == 2 ? "MonCdInOutInfoTemp" : "TmpCdInOutInfoTemp", "outTm,payTm,deadline,outDevAdr,dealTag,payTag,remarks,leaveTm,shouldPay,ptickets,payPcAdr,cashierCode", "serialNum=@serialNum", model) > 0;
+        }
+
+        /// <summary>
         /// 车牌最新一条记录（dealTag 0 为在场），parkId为空或记录未带停车场时不限停车场
         /// </summary>
         public Model.parkCharges.TmpCdInOutInfoTemp GetModelDescId(string plate, int dealTag, string parkId)
