@@ -82,15 +82,9 @@ namespace PMS.Common.DBUtility
         /// <summary>
         /// 查询第一行并转为Model，无数据返回null
         /// </summary>
-        public static T GetModel<T>(string sql, params object[] args) where T : new()
+        public static T GetModel<T>(string sql, object args = null) where T : new()
         {
-            DataTable dt;
-            using (MySqlConnection conn = new MySqlConnection(MyVar.ConnectionString))
-            {
-                conn.Open();
-                dt = new DataTable();
-                new MySqlDataAdapter(Command(conn, sql, args)).Fill(dt);
-            }
+            DataTable dt = Query(sql, args).Tables[0];
             if (dt.Rows.Count == 0)
             {
                 return default(T);
