@@ -76,6 +76,16 @@ namespace DownUpServiceLib.Tests
         }
 
         [Fact]
+        public void MonCdBscInfoNew_PaidCarWhoseCardStartsLaterAwaitsPaymentFromThePaidUntilTime()
+        {
+            Run("MonCdKdInfo", Package("K56", "粤B56000", "0"));
+            Sql("INSERT INTO TmpCdInOutInfoTemp (cd_id, serialNum, inTm, inDevAdr, inCarNo, parkId, payTag, deadline) VALUES"
+                + " ('粤B56000', 'S56', CURDATE() - INTERVAL 1 DAY + INTERVAL 11 HOUR, 'D01', '粤B56000', 'P01', 1, CURDATE() - INTERVAL 1 DAY + INTERVAL '13:15' HOUR_MINUTE)");
+            Assert.True(Run("MonCdBscInfoNew", Package("K56", "粤B56000", "0")));
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdInOutInfoTemp WHERE serialNum='YZS56' AND inTm=CURDATE() - INTERVAL 1 DAY + INTERVAL '13:15' HOUR_MINUTE AND deadline=CURDATE() AND payTag=0"));
+        }
+
+        [Fact]
         public void MonCdBscInfoNew_ExpiredEarlierCardOfCarInsideAwaitsPaymentFromTheDayAfter()
         {
             Run("MonCdKdInfo", Package("K55", "粤B55000", "0"));

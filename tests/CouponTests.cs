@@ -69,12 +69,14 @@ namespace DownUpServiceLib.Tests
         }
 
         [Fact]
-        public void AnotherCarShownAtTheExit_StopsTheDeal()
+        public void AnotherCarShownAtTheExit_SkipsOnlyThatCar()
         {
             AtExit("TmpCdInOutInfoTemp", "cd_id", "S73", "粤B73000");
-            Sql("REPLACE INTO PressInfo (devAdr, carNum) VALUES ('D78', '粤B73999')");
-            Assert.True(Run("T_Trade_CouponInfo", Coupon("S73", "5")));
-            Assert.Equal("0", Value("SELECT dealTag FROM TmpCdInOutInfoTemp WHERE serialNum='S73'"));
+            AtExit("TmpCdInOutInfoTemp", "cd_id", "S76", "粤B76000");
+            string first = Coupon("S73", "5");
+            string row = first.Substring(first.IndexOf("{\"serialNum\""), first.IndexOf("}]") - first.IndexOf("{\"serialNum\"") + 1);
+            Assert.True(Run("T_Trade_CouponInfo", Coupon("S76", "5").Replace("\"coupons\":[", "\"coupons\":[" + row + ",")));
+            Assert.Equal("0 1", Value("SELECT CONCAT_WS(' ',(SELECT dealTag FROM TmpCdInOutInfoTemp WHERE serialNum='S73'),(SELECT dealTag FROM TmpCdInOutInfoTemp WHERE serialNum='S76'))"));
         }
 
         [Fact]

@@ -72,6 +72,14 @@ namespace DownUpServiceLib.Tests
         }
 
         [Fact]
+        public void Parkinglot_OfAnotherParkIsRefusedAndChangesNothing()
+        {
+            Assert.False(Run("T_PAK_Parkinglot", Sample("T_PAK_Parkinglot").Replace("\"P01\"", "\"P02\"").Replace("示例停车场", "其他停车场")));
+            Assert.Equal("0", Value("SELECT (SELECT COUNT(*) FROM Park WHERE name='其他停车场') + (SELECT COUNT(*) FROM park_other WHERE ParkID='P02')"
+                + " + (SELECT COUNT(*) FROM LedDevInfo WHERE ParkID='P02') + (SELECT COUNT(*) FROM park_payconfig WHERE ParkID='P02')"));
+        }
+
+        [Fact]
         public void RatePlateColor_SavedAndUpdatedByColour()
         {
             Assert.True(Run("T_PAK_RatePlateColor", Sample("T_PAK_RatePlateColor")));

@@ -243,6 +243,7 @@ namespace DownUpServiceLib
                     else
                     {
                         ExLog.ExceptionLog("有效期大于入场时间 先把临停转月租");
+                        DateTime paidDeadline = TmpCdInOutInfoTempModel.deadline;
                         ToMonthly(Plate, TmpCdInOutInfoTempModel);
                         ExLog.ExceptionLog("有效期大于入场时间 再插入月租待缴费表");
 
@@ -254,7 +255,7 @@ namespace DownUpServiceLib
                             {
                                 cdId = TmpCdInOutInfoTempModel.cd_id,
                                 serialNum = "YZ" + TmpCdInOutInfoTempModel.serialNum,
-                                inTm = TmpCdInOutInfoTempModel.deadline, //入场时间选取支付内嵌截至时间
+                                inTm = paidDeadline, //入场时间选取支付内嵌截至时间
                                 deadline = st_tm.Date,
                                 payTag = 0,
                             };

@@ -14,7 +14,7 @@ namespace DownUpServiceLib
             return false;
         }
         public static readonly MonCdInOutInfoTemp monCdInOutInfoTemp = new MonCdInOutInfoTemp();
-        public static readonly PMS.BLL.hardwareSetting.DevConnDevInfo connDevInfo = new();
+        public static readonly PMS.BLL.hardwareSetting.DevConnDevInfo connDevInfo = new PMS.BLL.hardwareSetting.DevConnDevInfo();
         /// <summary>
         /// 处理交易同步信息
         /// </summary>

@@ -13,11 +13,11 @@ namespace PMS.BLL.sysSetting
     public class ParkBusiness
     {
         /// <summary>
-        /// 停车场列表（表名 Park），首行为本地服务自身的停车场
+        /// 按PMSID获取停车场列表（表名 Park）
         /// </summary>
         public DataSet GetList(string parkId)
         {
-            return DbHelperMySQL.Query("SELECT * FROM Park ORDER BY id", null, "Park");
+            return DbHelperMySQL.Query("SELECT * FROM Park WHERE PMSID=@parkId", new { parkId }, "Park");
         }
 
         /// <summary>

@@ -209,7 +209,7 @@ namespace DownUpServiceLib
                             {
                                 ctm.outDevAdr = "";
                                 ExLog.ExceptionLog(ctm.inCarNo + "下载优惠券时 车辆曾经在出口,已经有别的车经过,不处理");
-                                return;
+                                continue;
                             }
                             else
                             {
