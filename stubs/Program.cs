@@ -27,7 +27,7 @@ namespace DownUpServiceLib.Stubs
         /// <summary>
         /// 在 127.0.0.1:port 上监听，每个连接读完后把消息交给 onMessage
         /// </summary>
-        public static TcpListener Listen(int port, Action<int, string> onMessage)
+        public static void Listen(int port, Action<int, string> onMessage)
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -48,7 +48,6 @@ namespace DownUpServiceLib.Stubs
                 {
                 }
             }) { IsBackground = true }.Start();
-            return listener;
         }
     }
 }
