@@ -33,6 +33,8 @@ namespace DownUpServiceLib.Tests
             Assert.Equal("00:00-23:59", Value("SELECT l.Monday FROM MonCdLimitTmInfo l JOIN MonCdKdInfo k ON k.id=l.kd_id WHERE k.MonKdID='K01' AND l.RuleId=''"));
             Assert.Equal("20:00-23:59", Value("SELECT Monday FROM MonCdLimitTmInfo WHERE RuleId='AR1'"));
             Assert.Equal("AR1", Value("SELECT GROUP_CONCAT(RuleId) FROM MonToAreaRule WHERE packageId='K01'"));
+            Assert.True(Run("MonCdKdInfo", Sample("MonCdKdInfo").Replace("\"kindRules\":[", "\"kindRules\":[{\"packageId\":\"K58\",\"RuleId\":\"AR1\"},")));
+            Assert.Null(Value("SELECT id FROM MonToAreaRule WHERE packageId='K58'"));
         }
 
         [Fact]
@@ -51,6 +53,17 @@ namespace DownUpServiceLib.Tests
             Assert.True(Run("MonCdBscInfoNew", Package("K52", "粤B52000", "0")));
             Assert.Equal(Value("SELECT id FROM MonCdKdInfo WHERE MonKdID='K52'"), Value("SELECT kd_id FROM MonCdBscInfo WHERE cdId='粤B52000'"));
             Assert.Equal("粤B54321", Value("SELECT othercdId FROM MonCdOtherPlate WHERE cdId='O1001'"));
+        }
+
+        [Fact]
+        public void MonCdBscInfoNew_MalformedCardIsSkippedAndTheNextSaved()
+        {
+            Run("MonCdKdInfo", Package("K57", "粤B57000", "0"));
+            string json = Package("K57", "粤B57000", "0");
+            string card = json.Substring(json.IndexOf("{\"cdId\""), json.IndexOf("}],\n \"plates\"") - json.IndexOf("{\"cdId\"") + 1);
+            Assert.True(Run("MonCdBscInfoNew", json.Replace("\"cards\":[", "\"cards\":[" + card.Replace("粤B57000", "粤B57999").Replace(Today, "") + ",")));
+            Assert.NotNull(Value("SELECT id FROM MonCdBscInfo WHERE cdId='粤B57000'"));
+            Assert.Null(Value("SELECT id FROM MonCdBscInfo WHERE cdId='粤B57999'"));
         }
 
         [Fact]
@@ -105,6 +118,8 @@ namespace DownUpServiceLib.Tests
             Assert.Equal("00:00-23:59", Value("SELECT Monday FROM MonCdLimitTmInfo WHERE MonKdID='G01'"));
             Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdToDevInfo WHERE cdId='GC001' AND areaId='A01' AND isCharge=1"));
             Assert.Equal("粤B11111", Value("SELECT othercdId FROM MonCdOtherPlate WHERE cdId='GC001'"));
+            Assert.False(Run("TmpCdBscInfo", Sample("TmpCdKdInfo").Replace("GC001", "GC002").Replace("\"Status\":\"0\"", "\"Status\":\"x\"")));
+            Assert.Null(Value("SELECT id FROM TmpCdBscInfo WHERE cdId='GC002'"));
         }
     }
 }

@@ -93,6 +93,15 @@ namespace DownUpServiceLib.Tests
         }
 
         [Fact]
+        public void MonthlyCarWhoseKindIsMissing_StillLeavesPaid()
+        {
+            AtExit("MonCdInOutInfoTemp", "cdId", "YZS79", "粤B79000");
+            Sql("INSERT INTO MonCdBscInfo (cdId, orderId, st_tm, ov_tm, Status, kd_id) VALUES ('粤B79000', 'O79', CURDATE(), CURDATE() + INTERVAL 30 DAY, 0, 9999)");
+            Assert.True(Run("T_Trade_CouponInfo", Coupon("YZS79", "5")));
+            Assert.Equal("6 1", Value("SELECT CONCAT_WS(' ',payTag,dealTag) FROM MonCdInOutInfoTemp WHERE serialNum='YZS79'"));
+        }
+
+        [Fact]
         public void LongTermCouponsAsTheOnlyTable_SavedAndUnbound()
         {
             string lt = Sample("T_Trade_CouponInfo");
@@ -100,6 +109,7 @@ namespace DownUpServiceLib.Tests
             Assert.True(Run("T_Trade_CouponInfo", lt));
             Assert.True(Run("T_Trade_CouponInfo", lt.Replace("\"status\":\"0\"", "\"status\":\"1\"")));
             Assert.Equal("粤B20001 1", Value("SELECT CONCAT_WS(' ',Car_no,Status) FROM T_Trade_CouponInfo_LTFreeInfo WHERE LTFreeID='LT75'"));
+            Assert.False(Run("T_Trade_CouponInfo", lt.Replace("LT75", "LT76").Replace("粤B20001", new string('B', 60))));
         }
     }
 }

@@ -49,10 +49,14 @@ namespace DownUpServiceLib.Tests
         }
 
         [Fact]
-        public void AllCdInOutInfo_EntryWithTooFewPartsIsNotAdded()
+        public void AllCdInOutInfo_EntryWithTooFewPartsOrABadTimeIsNotAddedAndAFailedTableIsReported()
         {
             Assert.True(Run("AllCdInOutInfo", Push("S66", "10", "粤B66000|2026-12-10 08:00:00|a.jpg")));
             Assert.Null(Value("SELECT id FROM TmpCdInOutInfoTemp WHERE serialNum='S66'"));
+            string json = Push("S68", "10", "粤B68000|昨天|a.jpg||粤B68000|D01").Replace("}]", "},{\"PushKey\":\"S69\",\"PushType\":\"10\",\"AddMessage2\":\"粤B69000|2026-12-10 09:00:00|b.jpg||粤B69000|D01\",\"ParkID\":\"P01\"}]");
+            Assert.True(Run("AllCdInOutInfo", json));
+            Assert.Equal("S69", Value("SELECT GROUP_CONCAT(serialNum) FROM TmpCdInOutInfoTemp WHERE serialNum IN ('S68','S69')"));
+            Assert.False(Run("AllCdInOutInfo", Push("S67", "10", "粤B67000|2026-12-10 08:00:00|a.jpg||粤B67000|D01").Replace(",\"ParkID\":\"P01\"", "")));
         }
 
         [Fact]

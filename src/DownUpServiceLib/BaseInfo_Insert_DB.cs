@@ -65,6 +65,7 @@ namespace DownUpServiceLib
             {
 
                 Common.ExLog.ExceptionLog(e.ToString());
+                return false;
             }
             return true;
         }
@@ -209,6 +210,7 @@ namespace DownUpServiceLib
             catch (Exception e)
             {
                 Common.ExLog.ExceptionLog(e.ToString());
+                return false;
             }
 
             return true;
@@ -299,6 +301,11 @@ namespace DownUpServiceLib
                     {
                         PMS.Model.areaSetting.AreaKd1 model = GetModel(dt.Rows[i]);
                         PMS.Model.areaSetting.AreaKd2 model2 = GetModel2(dt.Rows[i]);
+                        if (model == null || model2 == null)
+                        {
+                            Common.ExLog.ExceptionLog("获取区域Model失败");
+                            return false;
+                        }
                         //判断对应的费率是否存在
                         int IsExitRateId = 0;
                         string rateId = model.nml_rateId.Substring(1, model.nml_rateId.Length - 1);
@@ -470,6 +477,7 @@ namespace DownUpServiceLib
             catch (Exception e)
             {
                 Common.ExLog.ExceptionLog(e.ToString());
+                model = null;
             }
             return model;
         }
@@ -511,6 +519,7 @@ namespace DownUpServiceLib
             catch (Exception e)
             {
                 Common.ExLog.ExceptionLog(e.ToString());
+                model = null;
             }
             return model;
         }
@@ -676,12 +685,16 @@ namespace DownUpServiceLib
                                             }
                                         }
                                     }
-                                    return result;
+                                    if (!result)
+                                    {
+                                        return false;
+                                    }
                                 }
                             }
                             catch (Exception e)
                             {
                                 Common.ExLog.ExceptionLog(e.ToString());
+                                return false;
                             }
                         }
                     }
@@ -806,7 +819,7 @@ namespace DownUpServiceLib
                 parkModel.UnSenseServer = ":";
             }
             string IP = GetLocalIP_Linux();
-            if (IP.Length > 16)
+            if (string.IsNullOrEmpty(IP) || IP.Length > 16)
             {
                 Common.ExLog.ExceptionLog("车场信息下载，获取IP异常" + IP);
             }

@@ -29,6 +29,11 @@ namespace DownUpServiceLib
                     for (int i = 0; i < dt_base.Rows.Count; i++)
                     {
                         PMS.Model.businessSetting.MonCdBscInfo modelmoncdbscinfo = GetMonCdBscInfoModel(dt_base.Rows[i]);
+                        if (modelmoncdbscinfo == null)
+                        {
+                            ExLog.ExceptionLog("获取月租基本信息Model失败");
+                            continue;
+                        }
                         if (monCdKdBusiness.GetMonKdIDModel(modelmoncdbscinfo.MonKdID) > 0)
                         {
                             PMS.Model.businessSetting.MonCdBscInfo monCdBscInfoModelOld = monCdBusiness.GetModel_ExpireDate(modelmoncdbscinfo.cdId);
@@ -347,8 +352,8 @@ namespace DownUpServiceLib
             if (tmpCdInOutInfoTempModel != null)
             {
                 tmpCdInOutInfoTempModel.outTm = DateTime.Now;
-                tmpCdInOutInfoTempModel.payTm = TmpCdInOutInfoTempModel.outTm;
-                tmpCdInOutInfoTempModel.deadline = TmpCdInOutInfoTempModel.outTm;
+                tmpCdInOutInfoTempModel.payTm = tmpCdInOutInfoTempModel.outTm;
+                tmpCdInOutInfoTempModel.deadline = tmpCdInOutInfoTempModel.outTm;
                 tmpCdInOutInfoTempModel.outDevAdr = TmpCdInOutInfoTempModel.outDevAdr;
                 tmpCdInOutInfoTempModel.dealTag = 1;
                 tmpCdInOutInfoTempModel.remarks = "临时转月租";

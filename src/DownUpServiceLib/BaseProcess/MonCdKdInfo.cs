@@ -63,7 +63,7 @@ namespace DownUpServiceLib
                         else
                         {
                             addRate1Result = monCdKdBusiness.Add_Cloud(model, monCdLimitTmInfoModel);
-                            if (addRate1Result == 0)
+                            if (addRate1Result > 0)
                             {
                                 ExLog.ExceptionLog(model.name + " 月租类型信息插入成功");
                             }
@@ -98,7 +98,7 @@ namespace DownUpServiceLib
                     ExLog.ExceptionLog(model.name.ToString() + " 未找到区域收费规则和月租类型绑定关系表");
                     return;
                 }
-                foreach (DataRow dr in MonKdToAreaDt.Rows)
+                foreach (DataRow dr in ddt)
                 {
                     monCdKdBusiness.AddMonToAreaRule(dr);
                 }

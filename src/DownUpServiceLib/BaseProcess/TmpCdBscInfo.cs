@@ -24,6 +24,11 @@ namespace DownUpServiceLib
                     for (int i = 0; i < dt_base.Rows.Count; i++)
                     {
                         PMS.Model.businessSetting.TmpCdBscInfo modeltmpcd = GetTmpCdBscModel(dt_base.Rows[i]);
+                        if (modeltmpcd == null)
+                        {
+                            ExLog.ExceptionLog("获取群组基本信息Model失败");
+                            return false;
+                        }
 
                         int addRateResult = tmpCdBusiness.Add_Cloud(modeltmpcd);
                         if (addRateResult > 0)//--添加群组客户类型基本信息
@@ -86,6 +91,7 @@ namespace DownUpServiceLib
             catch (Exception ex)
             {
                 ExLog.ExceptionLog(ex.ToString());
+                model = null;
             }
 
             return model;

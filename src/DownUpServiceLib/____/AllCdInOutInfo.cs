@@ -22,6 +22,7 @@ namespace DownUpServiceLib
         /// <returns></returns>
         public override bool SaveParkingInfo(DataSet ds)
         {
+            bool result = true;
             try
             {
                 DataTable dt1 = ds.Tables[0];//删除交易
@@ -30,18 +31,18 @@ namespace DownUpServiceLib
                 if (ds.Tables.Count > 3)
                 {
                     DataTable dt4 = ds.Tables[3];//离场交易
-                    DeleteSelectInfo(dt4, 3);
+                    result &= DeleteSelectInfo(dt4, 3);
                 }
                 if (ds.Tables.Count > 4)
                 {
                     DataTable dt5 = ds.Tables[4];//恢复入场信息
-                    DeleteSelectInfo(dt5, 4);
+                    result &= DeleteSelectInfo(dt5, 4);
                 }
                 if (DeleteSelectInfo(dt1, 0))
                 {
                     if (DeleteSelectInfo(dt2, 1))
                     {
-                        DeleteSelectInfo(dt3, 2);
+                        return DeleteSelectInfo(dt3, 2) && result;
                     }
                 }
             }
@@ -50,7 +51,7 @@ namespace DownUpServiceLib
                 ExLog.ExceptionLog(ex.ToString());
                 return false;
             }
-            return true;
+            return false;
         }
         private bool DeleteSelectInfo(DataTable dt, int tag)
         {
@@ -143,7 +144,7 @@ namespace DownUpServiceLib
                             var serialnum = dt.Rows[i]["PushKey"].ToString();
                             ExLog.ExceptionLog("同步入场信息" + tmpInfo + "\\" + serialNum);
                             string[] infos = tmpInfo.Split('|');
-                            if (infos.Length > 5)
+                            if (infos.Length > 5 && DateTime.TryParse(infos[1], out DateTime inTm))
                             {
                                 string parkId=string.Empty;
                                 var connDevInfoModel=connDevInfo.GetParkIdByDev(infos[5]);
@@ -159,7 +160,7 @@ namespace DownUpServiceLib
                                         cdId = infos[0],
                                         inPic = infos[2],
                                         serialNum = serialnum,
-                                        inTm = DateTime.Parse(infos[1]),
+                                        inTm = inTm,
                                         inUserCode = "0",
                                         inDevAdr = infos[5],
                                         inCarNo = infos[4],
@@ -173,7 +174,7 @@ namespace DownUpServiceLib
                                     var tmpCdInOutInfoTemp = new PMS.Model.parkCharges.TmpCdInOutInfoTemp()
                                     {
                                         cd_id = infos[0],
-                                        inTm = DateTime.Parse(infos[1]),
+                                        inTm = inTm,
                                         inPic = infos[2],
                                         serialNum = serialnum,
                                         inUserCode = "1",

@@ -25,8 +25,8 @@ namespace DownUpServiceLib
                             ExLog.ExceptionLog("获取群组类型Model失败");
                             return false;
                         }
-                        var dtt = dt1.AsEnumerable().Where(dt1 => dt1.Field<string>("packageId") == KdModel.MonKdID).CopyToDataTable();
-                        var model = GetMonCdLimitTmInfo(dtt.Rows[0]);
+                        var dtt = dt1.AsEnumerable().Where(dt1 => dt1.Field<string>("packageId") == KdModel.MonKdID).FirstOrDefault();
+                        var model = dtt == null ? null : GetMonCdLimitTmInfo(dtt);
                         if (model == null)
                         {
                             ExLog.ExceptionLog("获取群组分时信息Model失败");

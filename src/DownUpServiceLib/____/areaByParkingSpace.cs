@@ -19,6 +19,11 @@ namespace DownUpServiceLib.BaseInfo_Insert_DB
             {
                 //将取到的值赋值给ParkingSpace
                 ParkingSpace model = GetModel(dr);
+                if (model == null)
+                {
+                    ExLog.ExceptionLog("获取车位Model失败");
+                    return false;
+                }
                 int ret = areaKd1Business.AreaByParkingSpace_ADD_Cloud_WBM(model, areaID);
                 if (ret == 0)
                 {
@@ -78,6 +83,7 @@ namespace DownUpServiceLib.BaseInfo_Insert_DB
             catch (Exception ex)
             {
                 ExLog.ExceptionLog(ex.ToString());
+                model = null;
             }
 
             return model;

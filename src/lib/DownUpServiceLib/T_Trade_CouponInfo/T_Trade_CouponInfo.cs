@@ -133,7 +133,7 @@ namespace DownUpServiceLib
                         if (iloop == 0)
                         {
                             ExLog.ExceptionLog("长期优惠券绑定信息插入失败" + info.Car_no);
-                            return true;
+                            return false;
                         }
                         ExLog.ExceptionLog("长期优惠券绑定信息插入成功" + info.Car_no);
                     }
@@ -232,9 +232,9 @@ namespace DownUpServiceLib
                                         int kdType = 1;
                                         if (monModel.cdId.Length >= 8) kdType = 3;
                                         var monCDkd = monCdKdInfo.GetModel(monModel.kd_id, kdType);
-                                        ctm.rateId = int.Parse(string.IsNullOrEmpty(monCDkd.RateId) ? "0" : monCDkd.RateId);
+                                        ctm.rateId = int.Parse(string.IsNullOrEmpty(monCDkd?.RateId) ? "0" : monCDkd.RateId);
                                         orderId = monModel.orderId;
-                                        PaytmType = monCDkd.PaytmType;
+                                        PaytmType = monCDkd?.PaytmType ?? 0;
                                     }
                                 }
                                 var iPayResult = PMS.BLL.InOutOpreate.TempCdOpreate.SearchPayOpreate(ctm.outDevAdr, ctm, ref devadr, ref inTm, ref outTm, ref amount, ref duration, ref useticket, ref payStation);
