@@ -1,3 +1,5 @@
+using MySqlConnector;
+using PMS.Common;
 using Xunit;
 using static DownUpServiceLib.Tests.TestDb;
 
@@ -41,6 +43,8 @@ namespace DownUpServiceLib.Tests
             Assert.Equal("5", Value("SELECT SoundVolume FROM ControlCard WHERE addStr2='D01'"));
             Assert.NotEqual(first, Value("SELECT CardAddress FROM ControlCard WHERE addStr2='D01'"));
             Assert.Equal(Value("SELECT CardAddress FROM ControlCard WHERE addStr2='D01'"), Value("SELECT GROUP_CONCAT(cardAdr) FROM LEDInfo WHERE name='D01'"));
+            Assert.True(Run("DevConnDevInfo", Devices("A42").Replace("\"SoundVolume\":\"9\"", "\"SoundVolume\":\"\"")));
+            Assert.Equal("9", Value("SELECT GROUP_CONCAT(SoundVolume) FROM ControlCard WHERE addStr2='D01'"));
         }
 
         [Fact]
@@ -60,6 +64,7 @@ namespace DownUpServiceLib.Tests
             Assert.Equal("1", Value("SELECT videoModel FROM PcInfo WHERE pcAdr='C02'"));
             Assert.Equal("D01,D02", Value("SELECT GROUP_CONCAT(devAdr ORDER BY devAdr) FROM DevSetting WHERE pcAdr='C02'"));
             Assert.Equal("自助缴费机", Value("SELECT Name FROM PayStation WHERE PayStationID='PS01'"));
+            Assert.True(Run("PayStation", Sample("PayStation").Replace("\"IsCenter\":\"0\"", "\"IsCenter\":\"\"")));
         }
 
         [Fact]
@@ -84,6 +89,21 @@ namespace DownUpServiceLib.Tests
             Assert.Equal(Value("SELECT id FROM ParkPmt WHERE name='Default'"), Value("SELECT pmt_id FROM EmpRole WHERE name='默认职位'"));
             Assert.True(Run("Catc_t_pos_collector", Sample("Catc_t_pos_collector").Replace("\"collector_status\":\"1\"", "\"collector_status\":\"0\"")));
             Assert.Null(Value("SELECT id FROM Employments WHERE uCode='cashier01'"));
+        }
+
+        [Fact]
+        public void Collector_DatabaseUnreachableIsReported()
+        {
+            string connection = MyVar.ConnectionString;
+            MyVar.ConnectionString = new MySqlConnectionStringBuilder(connection) { Database = "pms_missing" }.ConnectionString;
+            try
+            {
+                Assert.False(Run("Catc_t_pos_collector", Sample("Catc_t_pos_collector")));
+            }
+            finally
+            {
+                MyVar.ConnectionString = connection;
+            }
         }
     }
 }

@@ -86,6 +86,7 @@ namespace DownUpServiceLib.Tests
             Assert.True(Run("T_PAK_RatePlateColor", Sample("T_PAK_RatePlateColor").Replace("\"Status\":1", "\"Status\":0")));
             Assert.Equal("0", Value("SELECT Status FROM RatePlateColor WHERE kind='color' AND plateColor='黄'"));
             Assert.Equal("1", Value("SELECT COUNT(*) FROM RatePlateColor WHERE kind='color'"));
+            Assert.False(Run("T_PAK_RatePlateColor", Sample("T_PAK_RatePlateColor").Replace("\"Status\":1", "\"Status\":\"有效\"")));
         }
 
         [Fact]

@@ -57,6 +57,7 @@ namespace DownUpServiceLib.Tests
             Assert.True(Run("T_PAK_RestDayInfo", rest.Replace("\"Friday\":0", "\"Friday\":1")));
             Assert.Equal("1", Value("SELECT COUNT(*) FROM RestDayInfo WHERE ParkID='P07'"));
             Assert.Equal("1", Value("SELECT Friday FROM RestDayInfo WHERE ParkID='P07'"));
+            Assert.False(Run("T_PAK_RestDayInfo", rest.Replace("\"Friday\":0", "\"Friday\":\"\"")));
         }
 
         [Fact]

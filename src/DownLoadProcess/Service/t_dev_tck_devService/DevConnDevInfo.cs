@@ -35,7 +35,7 @@ namespace DownUpServiceLib
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         PMS.Model.hardwareSetting.DevConnDevInfo devConnDevInfoModel = GetControlsDataToDevConnDevInfo(dt.Rows[i]);
-                        if (areaKd1Business.GetModelAreaID(devConnDevInfoModel.cdDevAdr, devConnDevInfoModel.ParkID) > 0)
+                        if (devConnDevInfoModel == null || areaKd1Business.GetModelAreaID(devConnDevInfoModel.cdDevAdr, devConnDevInfoModel.ParkID) > 0)
                         {
                             if (devConnDevInfoModel == null)
                             {
@@ -299,7 +299,7 @@ namespace DownUpServiceLib
                     {
                         ExLog.ExceptionLog("删除控制卡" + cardAdr + "失败,可能不存在");
                     }
-                    PMS.Model.hardwareSetting.ControlCard CardModel = GetModelInput(LEDIP, dr.Table.Columns.Contains("LEDColor") ? dr["LEDColor"].ToString() : "C1", dr.Table.Columns.Contains("SoundVolume") ? int.Parse(dr["SoundVolume"].ToString()) : 9, devConnDevInfoModel);
+                    PMS.Model.hardwareSetting.ControlCard CardModel = GetModelInput(LEDIP, dr.Table.Columns.Contains("LEDColor") ? dr["LEDColor"].ToString() : "C1", dr.Table.Columns.Contains("SoundVolume") && int.TryParse(dr["SoundVolume"].ToString(), out int soundVolume) ? soundVolume : 9, devConnDevInfoModel);
                     if (cardBusiness.Add(CardModel))
                     {
                         ExLog.ExceptionLog("添加控制卡" + dr["LEDIP"].ToString() + "成功");

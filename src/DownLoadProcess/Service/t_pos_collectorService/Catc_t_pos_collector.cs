@@ -189,6 +189,7 @@ namespace DownUpServiceLib
             catch (Exception ex)
             {
                 ExLog.ExceptionLog(ex.ToString());
+                return false;
             }
             return true;
         }

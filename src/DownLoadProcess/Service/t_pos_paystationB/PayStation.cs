@@ -51,10 +51,11 @@ namespace DownUpServiceLib
                                 if (!pcInfo.Add(pcModel))
                                 {
                                     ExLog.ExceptionLog("收银端管理端插入失败");
+                                    return false;
                                 }
                                 else
                                 {
-                                    ExLog.ExceptionLog(model.PayStationID + "收银端管理端成功");
+                                    ExLog.ExceptionLog(pcModel.pcAdr + "收银端管理端成功");
                                     BingClientDev(pcModel);
                                 }
                             }
@@ -63,6 +64,7 @@ namespace DownUpServiceLib
                                 if (!pcInfo.Update(pcModel))
                                 {
                                     ExLog.ExceptionLog("收银端管理端更新失败");
+                                    return false;
                                 }
                                 else
                                 {
@@ -185,7 +187,7 @@ namespace DownUpServiceLib
                     model.DelState = 0;
                 }
                 model.PayStationID = dr["PayStationID"].ToString();
-                if (dr.Table.Columns.Contains("IsCenter"))
+                if (dr.Table.Columns.Contains("IsCenter") && !string.IsNullOrEmpty(dr["IsCenter"].ToString()))
                 {
                     model.IsCenter = int.Parse(dr["IsCenter"].ToString());//设备本身是否中央服务端程序，0为否，1为是
                 }

@@ -40,6 +40,7 @@ namespace DownUpServiceLib
             catch (Exception ex)
             {
                 ExLog.ExceptionLog(ex.ToString());
+                return false;
             }
             return true;
         }

@@ -60,6 +60,7 @@ namespace DownUpServiceLib
             catch (Exception ex)
             {
                 ExLog.ExceptionLog(ex.ToString());
+                return false;
             }
             return true;
         }
