@@ -85,11 +85,12 @@ namespace DownUpServiceLib.Tests
             AtExit("MonCdInOutInfoTemp", "cdId", "YZS74", "粤B74000");
             Sql("INSERT INTO MonCdKdInfo (MonKdID, RateId) SELECT 'K74', id FROM RateInfoList1 WHERE RateOneID='R7700';"
                 + "INSERT INTO MonCdBscInfo (cdId, orderId, st_tm, ov_tm, Status, kd_id) SELECT '粤B74000', 'O74', CURDATE(), CURDATE() + INTERVAL 30 DAY, 0, id FROM MonCdKdInfo WHERE MonKdID='K74';"
-                + "INSERT INTO MonCdOtherPlate (cdId, othercdId) VALUES ('O74', '粤B74111');"
-                + "INSERT INTO MonCdInOutInfoTemp (cdId, serialNum, inTm, deadline, payTag) VALUES ('粤B74111', 'YZS74B', NOW() - INTERVAL 2 HOUR, CURDATE() + INTERVAL 1 DAY, 0)");
+                + "INSERT INTO MonCdOtherPlate (cdId, othercdId) VALUES ('O74', '粤B74111'), ('O74', '粤B74222');"
+                + "INSERT INTO MonCdInOutInfoTemp (cdId, serialNum, inTm, deadline, payTag) VALUES ('粤B74111', 'YZS74B', NOW() - INTERVAL 2 HOUR, CURDATE() + INTERVAL 1 DAY, 0), ('粤B74222', 'YZS74C', NOW() - INTERVAL 90 MINUTE, CURDATE() + INTERVAL 1 DAY, 0)");
             Assert.True(Run("T_Trade_CouponInfo", Coupon("YZS74", "5")));
             Assert.Equal("6 1", Value("SELECT CONCAT_WS(' ',payTag,dealTag) FROM MonCdInOutInfoTemp WHERE serialNum='YZS74'"));
             Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdInOutInfoTemp b JOIN MonCdInOutInfoTemp a ON a.serialNum='YZS74' WHERE b.serialNum='YZS74B' AND b.deadline=a.outTm"));
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM MonCdInOutInfoTemp WHERE serialNum='YZS74C' AND deadline=CURDATE() + INTERVAL 1 DAY"));
         }
 
         [Fact]
