@@ -307,17 +307,17 @@ namespace DownUpServiceLib
                             return false;
                         }
                         //判断对应的费率是否存在
-                        int IsExitRateId = 0;
+                        int IsExistRateId = 0;
                         string rateId = model.nml_rateId.Substring(1, model.nml_rateId.Length - 1);
                         if (model.nml_rateId.Substring(0, 1) == "1")
                         {
-                            IsExitRateId = rate1Business.GetModelRateOneID(rateId);
+                            IsExistRateId = rate1Business.GetModelRateOneID(rateId);
                         }
                         else
                         {
-                            IsExitRateId = rate1Business.GetModelSpecialRateOneID(rateId);
+                            IsExistRateId = rate1Business.GetModelSpecialRateOneID(rateId);
                         }
-                        if (IsExitRateId > 0)
+                        if (IsExistRateId > 0)
                         {
                             int result = areaKd1Business.AreaKd_ADD_Cloud_Tao(model, model2);
                             if (result == 0)
@@ -612,8 +612,8 @@ namespace DownUpServiceLib
                                 if (result)
                                 {
                                     //保存port
-                                    string[] parktNames = row["Extend2"].ToString().Split('|');
-                                    result = ledDevInfo.Update(ParkinglotID, parktNames[1], parktNames[0], "", parktNames[2], ParkinglotID);
+                                    string[] ports = row["Extend2"].ToString().Split('|');
+                                    result = ledDevInfo.Update(ParkinglotID, ports[1], ports[0], "", ports[2], ParkinglotID);
                                     Common.ExLog.ExceptionLog("ledDevInfo表保存结果" + result.ToString());
                                     if (result)
                                     {

@@ -35,16 +35,16 @@ namespace DownUpServiceLib
                         string WeekEndRateID = dt.Rows[n]["WeekEndRateID"].ToString();
                         string sParkID = dt.Rows[n]["ParkID"].ToString();
                         string parkAreaID = string.Empty;
-                        string pakcageID = string.Empty;
+                        string packageID = string.Empty;
                         if (dt.Columns.Contains("ParkingAreaID"))
                         {
                             parkAreaID = dt.Rows[n]["ParkingAreaID"].ToString();
                         }
                         if (dt.Columns.Contains("package_id"))
                         {
-                            pakcageID = dt.Rows[n]["package_id"].ToString();
+                            packageID = dt.Rows[n]["package_id"].ToString();
                         }
-                        int iResult = parkBusiness.Add_RatePlateColor(plateColor, CommRateID, HolidayRateID, WeekEndRateID, iStatus, parkAreaID, sParkID, "color", pakcageID);
+                        int iResult = parkBusiness.Add_RatePlateColor(plateColor, CommRateID, HolidayRateID, WeekEndRateID, iStatus, parkAreaID, sParkID, "color", packageID);
                         if (iResult == 1)
                         {
                             ExLog.ExceptionLog(plateColor + "车牌颜色费率，添加成功");

@@ -56,7 +56,7 @@ namespace DownUpServiceLib
                                 else
                                 {
                                     ExLog.ExceptionLog(pcModel.pcAdr + "收银端管理端成功");
-                                    BingClientDev(pcModel);
+                                    BindClientDev(pcModel);
                                 }
                             }
                             else
@@ -69,7 +69,7 @@ namespace DownUpServiceLib
                                 else
                                 {
                                     ExLog.ExceptionLog(pcModel.pcAdr + "收银端管理端更新成功");
-                                    BingClientDev(pcModel);
+                                    BindClientDev(pcModel);
                                 }
                             }
                         }
@@ -107,17 +107,17 @@ namespace DownUpServiceLib
         /// 绑定发卡设备和读卡设备到
         /// </summary>
         /// <param name="pcModel"></param>
-        private void BingClientDev(PMS.Model.hardwareSetting.PcInfo pcModel)
+        private void BindClientDev(PMS.Model.hardwareSetting.PcInfo pcModel)
         {
             if (pcModel.videoModel == 1)
             {
                 string DevAdr = pcModel.CreateRFIDCom;
-                BingClientDevAdr(pcModel, DevAdr);
+                BindClientDevAdr(pcModel, DevAdr);
                 DevAdr = pcModel.readCdDev;
-                BingClientDevAdr(pcModel, DevAdr);
+                BindClientDevAdr(pcModel, DevAdr);
             }
         }
-        private void BingClientDevAdr(PMS.Model.hardwareSetting.PcInfo pcModel, string DevAdr)
+        private void BindClientDevAdr(PMS.Model.hardwareSetting.PcInfo pcModel, string DevAdr)
         {
             PMS.Model.hardwareSetting.DevSetting devSettingModel = new PMS.Model.hardwareSetting.DevSetting
             {

@@ -253,7 +253,7 @@ namespace DownUpServiceLib
                                         ctm.leaveTm = duration;
                                         ctm.shouldPay = amount;
                                         ctm.ptickets = useticketdecimal;
-                                        CompletelDeal(tmpCdInOutInfoTemp, ctm, devadr, orderId, PaytmType);
+                                        CompleteDeal(tmpCdInOutInfoTemp, ctm, devadr, orderId, PaytmType);
                                     }
                                 }
                                 else
@@ -269,7 +269,7 @@ namespace DownUpServiceLib
             }
         }
 
-        private static void CompletelDeal(PMS.BLL.parkCharges.TmpCdInOutInfoTemp tmpCdInOutInfoTemp, PMS.Model.parkCharges.TmpCdInOutInfoTemp tmpCdInOutInfoTempModel, string paydetailId = "", string orderId = "", int PaytmType = 0)
+        private static void CompleteDeal(PMS.BLL.parkCharges.TmpCdInOutInfoTemp tmpCdInOutInfoTemp, PMS.Model.parkCharges.TmpCdInOutInfoTemp tmpCdInOutInfoTempModel, string paydetailId = "", string orderId = "", int PaytmType = 0)
         {
             try
             {
