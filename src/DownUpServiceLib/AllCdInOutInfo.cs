@@ -31,18 +31,18 @@ namespace DownUpServiceLib
                 if (ds.Tables.Count > 3)
                 {
                     DataTable dt4 = ds.Tables[3];//离场交易
-                    result &= DeleteSelectInfo(dt4, 3);
+                    result &= SyncTradeInfo(dt4, 3);
                 }
                 if (ds.Tables.Count > 4)
                 {
                     DataTable dt5 = ds.Tables[4];//恢复入场信息
-                    result &= DeleteSelectInfo(dt5, 4);
+                    result &= SyncTradeInfo(dt5, 4);
                 }
-                if (DeleteSelectInfo(dt1, 0))
+                if (SyncTradeInfo(dt1, 0))
                 {
-                    if (DeleteSelectInfo(dt2, 1))
+                    if (SyncTradeInfo(dt2, 1))
                     {
-                        return DeleteSelectInfo(dt3, 2) && result;
+                        return SyncTradeInfo(dt3, 2) && result;
                     }
                 }
             }
@@ -53,11 +53,11 @@ namespace DownUpServiceLib
             }
             return false;
         }
-        private bool DeleteSelectInfo(DataTable dt, int tag)
+        private bool SyncTradeInfo(DataTable dt, int tag)
         {
             try
             {
-                TmpCdInOutInfoTemp monBusiness = new TmpCdInOutInfoTemp();
+                TmpCdInOutInfoTemp tmpBusiness = new TmpCdInOutInfoTemp();
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
@@ -66,7 +66,7 @@ namespace DownUpServiceLib
                         string pushtype = dt.Rows[i]["PushType"].ToString();
                         if (pushtype == "7")
                         {
-                            if (monBusiness.AllCdInfo_DeleteBySerialNum(serialNum, tag))
+                            if (tmpBusiness.AllCdInfo_DeleteBySerialNum(serialNum, tag))
                             {
                                 ExLog.ExceptionLog("删除交易信息成功" + serialNum);
                             }
@@ -96,7 +96,7 @@ namespace DownUpServiceLib
                                     MonCdToTmpInOutInfoTemp(serialNum, PlateNo);
                                     continue;
                                 }
-                                if (monBusiness.AllCdInfo_UpdateBySerialNum(serialNum, PlateNo,PlateNo_pic ,tag))
+                                if (tmpBusiness.AllCdInfo_UpdateBySerialNum(serialNum, PlateNo,PlateNo_pic ,tag))
                                 {
                                     ExLog.ExceptionLog("修改交易信息成功" + serialNum+","+PlateNo);
                                 }
@@ -112,7 +112,7 @@ namespace DownUpServiceLib
                         }
                         if (pushtype == "8")
                         {
-                            if (monBusiness.AllCdInfo_ExitBySerialNum(serialNum, tag))
+                            if (tmpBusiness.AllCdInfo_ExitBySerialNum(serialNum, tag))
                             {                              
                                  ExLog.ExceptionLog("离场交易信息成功" + serialNum);                            
                             }
@@ -126,7 +126,7 @@ namespace DownUpServiceLib
                         if (pushtype == "9")
                         {
                             //重新设置为入场
-                            if (monBusiness.AllCdInfo_EntryBySerialNum(serialNum, tag))
+                            if (tmpBusiness.AllCdInfo_EntryBySerialNum(serialNum, tag))
                             {                               
                                     ExLog.ExceptionLog("恢复入场成功" + serialNum);                              
                             }
@@ -182,7 +182,7 @@ namespace DownUpServiceLib
                                         inCarNo = infos[4],
                                         parkId = parkId
                                     };
-                                    monBusiness.Add(tmpCdInOutInfoTemp);
+                                    tmpBusiness.Add(tmpCdInOutInfoTemp);
                                 }
                                 ExLog.ExceptionLog("同步入场信息操作成功" + serialNum);
                             }

@@ -38,8 +38,8 @@ namespace DownUpServiceLib
                         {
                             PMS.Model.businessSetting.MonCdBscInfo monCdBscInfoModelOld = monCdBusiness.GetModel_ExpireDate(modelmoncdbscinfo.cdId);
 
-                            int addRateResult = monCdBusiness.Add_Cloud_New(modelmoncdbscinfo);
-                            if (addRateResult <= 0)//--添加月租客户基本信息
+                            int addResult = monCdBusiness.Add_Cloud_New(modelmoncdbscinfo);
+                            if (addResult <= 0)//--添加月租客户基本信息
                             {
                                 //失败写入日志
                                 ExLog.ExceptionLog(modelmoncdbscinfo.cdId + "月租基本信息插入失败");
@@ -348,16 +348,16 @@ namespace DownUpServiceLib
 
 
 
-            TmpCdInOutInfoTemp tmpCdInOutInfoTempModel = tmpCdInOutInfoTempBusiness.GetModel_InArea(Plate);
-            if (tmpCdInOutInfoTempModel != null)
+            TmpCdInOutInfoTemp inAreaModel = tmpCdInOutInfoTempBusiness.GetModel_InArea(Plate);
+            if (inAreaModel != null)
             {
-                tmpCdInOutInfoTempModel.outTm = DateTime.Now;
-                tmpCdInOutInfoTempModel.payTm = tmpCdInOutInfoTempModel.outTm;
-                tmpCdInOutInfoTempModel.deadline = tmpCdInOutInfoTempModel.outTm;
-                tmpCdInOutInfoTempModel.outDevAdr = TmpCdInOutInfoTempModel.outDevAdr;
-                tmpCdInOutInfoTempModel.dealTag = 1;
-                tmpCdInOutInfoTempModel.remarks = "临时转月租";
-                tmpCdInOutInfoTempBusiness.UpdateInArea(tmpCdInOutInfoTempModel);
+                inAreaModel.outTm = DateTime.Now;
+                inAreaModel.payTm = inAreaModel.outTm;
+                inAreaModel.deadline = inAreaModel.outTm;
+                inAreaModel.outDevAdr = TmpCdInOutInfoTempModel.outDevAdr;
+                inAreaModel.dealTag = 1;
+                inAreaModel.remarks = "临时转月租";
+                tmpCdInOutInfoTempBusiness.UpdateInArea(inAreaModel);
                 //只有进入和离开状态，才有转换月租
                 //修改临停记录内嵌状态
                 //增加月租内嵌记录
@@ -365,11 +365,11 @@ namespace DownUpServiceLib
                 {
                     cdId = Plate,
                     serialNum = "MC" + TmpCdInOutInfoTempModel.serialNum,
-                    inTm = tmpCdInOutInfoTempModel.inTm,
-                    inDevAdr = tmpCdInOutInfoTempModel.inDevAdr,
-                    inUserCode = tmpCdInOutInfoTempModel.inUserCode,
-                    inPic = tmpCdInOutInfoTempModel.inPic,
-                    inCarNo = tmpCdInOutInfoTempModel.inCarNo
+                    inTm = inAreaModel.inTm,
+                    inDevAdr = inAreaModel.inDevAdr,
+                    inUserCode = inAreaModel.inUserCode,
+                    inPic = inAreaModel.inPic,
+                    inCarNo = inAreaModel.inCarNo
                 };
                 try
                 {

@@ -53,17 +53,17 @@ namespace DownUpServiceLib
                         SaveMonKdToAreaRule(ds, model);
 
                         //添加客户类型
-                        int addRate1Result = -1;
+                        int addResult = -1;
                         //更新月租类型和区域的管理关系
                         DataTable MonKdAreaDt = ds.Tables[4];
                         if (MonKdAreaDt.Columns.Contains("packageId"))
                         {
-                            addRate1Result = SaveMonKdInfo(model, monCdLimitTmInfoModel, addRate1Result, MonKdAreaDt);
+                            addResult = SaveMonKdInfo(model, monCdLimitTmInfoModel, addResult, MonKdAreaDt);
                         }
                         else
                         {
-                            addRate1Result = monCdKdBusiness.Add_Cloud(model, monCdLimitTmInfoModel);
-                            if (addRate1Result > 0)
+                            addResult = monCdKdBusiness.Add_Cloud(model, monCdLimitTmInfoModel);
+                            if (addResult > 0)
                             {
                                 ExLog.ExceptionLog(model.name + " 月租类型信息插入成功");
                             }
@@ -105,7 +105,7 @@ namespace DownUpServiceLib
             }
         }
 
-        private int SaveMonKdInfo(PMS.Model.businessSetting.MonCdKdInfo model, MonCdLimitTmInfo monCdLimitTmInfoModel, int addRate1Result, DataTable MonKdAreaDt)
+        private int SaveMonKdInfo(PMS.Model.businessSetting.MonCdKdInfo model, MonCdLimitTmInfo monCdLimitTmInfoModel, int addResult, DataTable MonKdAreaDt)
         {
             var ddt1 = from dt1 in MonKdAreaDt.AsEnumerable()
                        where dt1.Field<string>("packageId") == model.MonKdID
@@ -118,9 +118,9 @@ namespace DownUpServiceLib
                     ExLog.ExceptionLog(model.name + " 月租类型删除关联区域信息成功");
                 }
                 DataTable dt = ddt1.CopyToDataTable();
-                int tp = dt.Rows.Count;
-                int tp1 = 0;
-                for (int j = 0; j < tp; j++)
+                int rowCount = dt.Rows.Count;
+                int addedCount = 0;
+                for (int j = 0; j < rowCount; j++)
                 {
                     string packageId = dt.Rows[j]["packageId"].ToString();
                     string areaId = dt.Rows[j]["areaId"].ToString();
@@ -128,17 +128,17 @@ namespace DownUpServiceLib
                     if (tmp > 0)
                     {
                         ExLog.ExceptionLog(model.name + " 月租类型关联区域" + areaId + " 信息插入成功");
-                        tp1++;
+                        addedCount++;
                     }
                     else
                     {
                         ExLog.ExceptionLog(model.name + " 月租类型关联区域" + areaId + " 信息插入失败,可能已经存在");
                     }
                 }
-                if (tp == tp1)
+                if (rowCount == addedCount)
                 {
-                    addRate1Result = monCdKdBusiness.Add_Cloud(model, monCdLimitTmInfoModel);
-                    if (addRate1Result > 0)
+                    addResult = monCdKdBusiness.Add_Cloud(model, monCdLimitTmInfoModel);
+                    if (addResult > 0)
                     {
                         ExLog.ExceptionLog(model.name + " 月租类型信息插入成功");
                     }
@@ -157,7 +157,7 @@ namespace DownUpServiceLib
                 ExLog.ExceptionLog(model.name + " 未找到关联区域信息");
             }
 
-            return addRate1Result;
+            return addResult;
         }
 
         private int SaveMonKdAreaRule(DataSet ds)

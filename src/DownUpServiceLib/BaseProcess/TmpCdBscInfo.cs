@@ -30,8 +30,8 @@ namespace DownUpServiceLib
                             return false;
                         }
 
-                        int addRateResult = tmpCdBusiness.Add_Cloud(modeltmpcd);
-                        if (addRateResult > 0)//--添加群组客户类型基本信息
+                        int addResult = tmpCdBusiness.Add_Cloud(modeltmpcd);
+                        if (addResult > 0)//--添加群组客户类型基本信息
                         {
                             //"成功"
                             #region 新增群组客户和设备的分组相关联

@@ -48,7 +48,7 @@ namespace DownUpServiceLib
                                 //PC端设置信息处理或者添加
                                 if (!string.IsNullOrEmpty(devConnDevInfoModel.ClientPC))
                                 {
-                                    GetControlsDataToPcInfoModel(devConnDevInfoModel);
+                                    SavePcInfo(devConnDevInfoModel);
                                 }
                                 else
                                 {
@@ -81,7 +81,7 @@ namespace DownUpServiceLib
         /// 添加或更新绑定的PC端信息
         /// </summary>
         /// <param name="model"></param>
-        private void GetControlsDataToPcInfoModel(PMS.Model.hardwareSetting.DevConnDevInfo model)
+        private void SavePcInfo(PMS.Model.hardwareSetting.DevConnDevInfo model)
         {
             PMS.Model.hardwareSetting.PcInfo pcModel = pcInfo.GetModel(model.ClientPC, model.ParkID);
             PMS.Model.hardwareSetting.PcInfo newPCInfo = new PMS.Model.hardwareSetting.PcInfo

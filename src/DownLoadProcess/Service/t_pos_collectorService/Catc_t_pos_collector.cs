@@ -28,8 +28,8 @@ namespace DownUpServiceLib
                     if (dt.Columns.Contains("collector_id"))
                     {
                         //    1.进行权限表过滤
-                        DataTable garContent = pmtBusiness.GetWebFunctionPower();
-                        if (garContent == null || (garContent != null && garContent.Rows.Count == 0))
+                        DataTable funcContent = pmtBusiness.GetWebFunctionPower();
+                        if (funcContent == null || (funcContent != null && funcContent.Rows.Count == 0))
                         {
                             ExLog.ExceptionLog("没有功能按钮,等待下载功能按钮");
                             return false;
@@ -64,10 +64,10 @@ namespace DownUpServiceLib
                             if (addResult == 0)
                             {
                                 ExLog.ExceptionLog(pmt.name + "添加成功");
-                                bool sendResult1 = AddRole(ref uRole_id, pmt, addResult);
-                                if (!sendResult1)
+                                bool roleResult = AddRole(ref uRole_id, pmt, addResult);
+                                if (!roleResult)
                                 {
-                                    return sendResult1;
+                                    return roleResult;
                                 }
                             }
                             else
@@ -78,10 +78,10 @@ namespace DownUpServiceLib
                         }
                         else
                         {
-                            bool sendResult1 = AddRole(ref uRole_id, pmt, addResult);
-                            if (!sendResult1)
+                            bool roleResult = AddRole(ref uRole_id, pmt, addResult);
+                            if (!roleResult)
                             {
-                                return sendResult1;
+                                return roleResult;
                             }
                         }
 

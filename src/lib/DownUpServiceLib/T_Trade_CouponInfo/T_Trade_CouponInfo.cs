@@ -32,11 +32,11 @@ namespace DownUpServiceLib
                 DataTable couponinfoDt = null;
                 DataTable couponinfobaseDt = null;
                 DataTable couponinfotimepointDt = null;
-                DataTable t_similar_Dt = null;
+                DataTable discountInfoDt = null;
 
                 if (ds.Tables.Count > 0) couponinfoDt = ds.Tables[0];
                 if (ds.Tables.Count > 1) couponinfobaseDt = ds.Tables[1];
-                if (ds.Tables.Count > 2) t_similar_Dt = ds.Tables[2];
+                if (ds.Tables.Count > 2) discountInfoDt = ds.Tables[2];
                 if (ds.Tables.Count > 3) couponinfotimepointDt = ds.Tables[3];
                 string[] serialnumArr = null;
                 if (couponinfoDt != null && couponinfoDt.Rows.Count > 0 && !couponinfoDt.Columns.Contains("LTFreeID"))
@@ -47,12 +47,12 @@ namespace DownUpServiceLib
                     {
                         var info = GetCouponInfoModel(couponinfoDt.Rows[i]);
 
-                        int iloop = T_Trade_CouponInfoBll.Add_Cloud(info);
+                        int iResult = T_Trade_CouponInfoBll.Add_Cloud(info);
                         if (info.status == 1)
                         {
                             ExLog.ExceptionLog("优惠券解绑" + info.car_no);
                         }
-                        if (iloop == 0)
+                        if (iResult == 0)
                         {
                             ExLog.ExceptionLog("优惠券绑定信息插入失败");
                             return false;
@@ -77,11 +77,11 @@ namespace DownUpServiceLib
                         }
                     }
                 }
-                if (t_similar_Dt != null && t_similar_Dt.Rows.Count > 0)
+                if (discountInfoDt != null && discountInfoDt.Rows.Count > 0)
                 {
-                    for (int i = 0; i < t_similar_Dt.Rows.Count; i++)
+                    for (int i = 0; i < discountInfoDt.Rows.Count; i++)
                     {
-                        var info = GetCouponInfoModel_BaseInfo(t_similar_Dt.Rows[i]);
+                        var info = GetCouponInfoModel_BaseInfo(discountInfoDt.Rows[i]);
 
                         if (T_Trade_CouponInfoBll.Add_Cloud_BaseInfo(info) == 0)
                         {
@@ -125,12 +125,12 @@ namespace DownUpServiceLib
                     for (int i = 0; i < ilt; i++)
                     {
                         var info = GetCouponInfoModel_LTFreeInfo(LtDT.Rows[i]);
-                        int iloop = T_Trade_CouponInfoBll.Add_LTFreeInfo_Cloud(info);
+                        int iResult = T_Trade_CouponInfoBll.Add_LTFreeInfo_Cloud(info);
                         if (info.Status == 1)
                         {
                             ExLog.ExceptionLog("长期优惠券解绑" + info.Car_no);
                         }
-                        if (iloop == 0)
+                        if (iResult == 0)
                         {
                             ExLog.ExceptionLog("长期优惠券绑定信息插入失败" + info.Car_no);
                             return false;
