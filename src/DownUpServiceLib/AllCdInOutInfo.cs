@@ -141,7 +141,6 @@ namespace DownUpServiceLib
                         if (pushtype == "10")
                         {
                             var tmpInfo = dt.Rows[i]["AddMessage2"].ToString();
-                            var serialnum = dt.Rows[i]["PushKey"].ToString();
                             ExLog.ExceptionLog("同步入场信息" + tmpInfo + "\\" + serialNum);
                             string[] infos = tmpInfo.Split('|');
                             if (infos.Length > 5 && DateTime.TryParse(infos[1], out DateTime inTm))
@@ -153,13 +152,13 @@ namespace DownUpServiceLib
                                     parkId = dt.Rows[i]["ParkID"].ToString();
                                 }
                                 //月租入场信息
-                                if (serialnum.StartsWith("YZ"))
+                                if (serialNum.StartsWith("YZ"))
                                 {
                                     var monCdInOutInfo = new PMS.Model.parkCharges.MonCdInOutInfoTemp()
                                     {
                                         cdId = infos[0],
                                         inPic = infos[2],
-                                        serialNum = serialnum,
+                                        serialNum = serialNum,
                                         inTm = inTm,
                                         inUserCode = "0",
                                         inDevAdr = infos[5],
@@ -176,7 +175,7 @@ namespace DownUpServiceLib
                                         cd_id = infos[0],
                                         inTm = inTm,
                                         inPic = infos[2],
-                                        serialNum = serialnum,
+                                        serialNum = serialNum,
                                         inUserCode = "1",
                                         inDevAdr = infos[5],
                                         inCarNo = infos[4],
@@ -232,11 +231,9 @@ namespace DownUpServiceLib
                         ParkID = tmpModel.parkId,
                     };
                     monCdInOutInfoTemp.Add(model);
-                    tmpModel.serialNum = tmpModel.serialNum;
                     tmpModel.outTm = tmpModel.inTm;
                     tmpModel.payTm = tmpModel.outTm;
                     tmpModel.deadline = tmpModel.outTm;
-                    tmpModel.outDevAdr= tmpModel.outDevAdr;
                     tmpModel.dealTag = 1;
                     tmpModel.remarks = "临时转月租";
                     tmpCdInOutInfoTemp.Update(tmpModel);

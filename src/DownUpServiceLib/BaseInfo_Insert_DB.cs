@@ -351,15 +351,10 @@ namespace DownUpServiceLib
             try
             {
 
-                string name = dr["ParkingAreaName"].ToString();
-                string nml = string.Empty, feteDay = string.Empty, weekEnd = string.Empty;
-                nml = dr["CommRateID"].ToString();
-                feteDay = dr["HolidayRateID"].ToString();
-                weekEnd = dr["WeekEndRateID"].ToString();
-                model.name = name;
-                model.nml_rateId = nml;
-                model.feteDay_rateId = feteDay;
-                model.restDay_rateId = weekEnd;
+                model.name = dr["ParkingAreaName"].ToString();
+                model.nml_rateId = dr["CommRateID"].ToString();
+                model.feteDay_rateId = dr["HolidayRateID"].ToString();
+                model.restDay_rateId = dr["WeekEndRateID"].ToString();
                 model.MaxTempCarNum = 0;
                 model.StartTm = null;
                 model.EndTm = null;
@@ -488,14 +483,10 @@ namespace DownUpServiceLib
             try
             {
 
-                string name = dr["ParkingAreaName"].ToString();
-                name = "Sub" + name;
-                int freeTm = 0, CarTotalNum = int.Parse(dr["TotalSpace"].ToString());
-                int CarLastNum = int.Parse(dr["CurUseSpace"].ToString());
-                model.curCarNum = CarLastNum;
-                model.areaKd1_id = freeTm;
-                model.name = name;
-                model.maxCarNum = CarTotalNum;
+                model.curCarNum = int.Parse(dr["CurUseSpace"].ToString());
+                model.areaKd1_id = 0;
+                model.name = "Sub" + dr["ParkingAreaName"].ToString();
+                model.maxCarNum = int.Parse(dr["TotalSpace"].ToString());
                 model.freeTm = 0;
                 model.leaveTm = int.Parse(dr["LeaveTime"].ToString());
                 model.isIn = int.Parse(dr["Grade"].ToString());

@@ -62,7 +62,7 @@ namespace DownUpServiceLib
                 model.isMutiTm = int.Parse(dr["isMutiTm"].ToString());
                 model.RateOneID = dr["RateOneID"].ToString();
                 model.Status = int.Parse(dr["Status"].ToString());
-                model.calWithFirstPeriod = System.Convert.ToInt32(!dr["calWithFirstPeriod"].ToString().ToLower().Equals("false") ? 1 : 0);
+                model.calWithFirstPeriod = !dr["calWithFirstPeriod"].ToString().ToLower().Equals("false") ? 1 : 0;
                 model.freeTimeCalType = System.Convert.ToInt32(dr["freeTimeCalType"].ToString());
                 model.timePoint = dr["timePoint"].ToString();
 

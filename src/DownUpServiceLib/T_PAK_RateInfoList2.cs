@@ -50,19 +50,12 @@ namespace DownUpServiceLib
             RateInfoList2 model = new RateInfoList2();
             try
             {
-                float baseMon = float.Parse(dr["baseMon"].ToString());
-                int baseTm = int.Parse(dr["baseTm"].ToString());
-                float addMon = float.Parse(dr["addMon"].ToString());
-                int addTm = int.Parse(dr["addTm"].ToString());
-                string bgnTm = dr["bgnTm"].ToString();
-                string overTm = dr["overTm"].ToString();
-
-                model.addMon = addMon;
-                model.addTm = addTm;
-                model.baseMon = baseMon;
-                model.baseTm = baseTm;
-                model.bgnTm = bgnTm;
-                model.overTm = overTm;
+                model.addMon = float.Parse(dr["addMon"].ToString());
+                model.addTm = int.Parse(dr["addTm"].ToString());
+                model.baseMon = float.Parse(dr["baseMon"].ToString());
+                model.baseTm = int.Parse(dr["baseTm"].ToString());
+                model.bgnTm = dr["bgnTm"].ToString();
+                model.overTm = dr["overTm"].ToString();
                 model.rate1_id = 0;
                 model.RateOneID = dr["RateOneID"].ToString();
                 model.isMaxMon = int.Parse(dr["isMaxMon"].ToString());

@@ -64,8 +64,7 @@ namespace DownUpServiceLib
                 //获取群组名称
                 model.name = dr["name"].ToString();
                 //获取群组免费时长
-                var downTime = Convert.ToInt16(dr["freeSpace"].ToString());
-                model.deposit = downTime; ;
+                model.deposit = Convert.ToInt16(dr["freeSpace"].ToString());
                 //获取群组限行规则值
                 model.cloud_rateId = dr["rateId"].ToString();
                 model.rateId = 0;

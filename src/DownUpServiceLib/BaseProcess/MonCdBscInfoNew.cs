@@ -193,7 +193,6 @@ namespace DownUpServiceLib
                     tmpCdInOutInfoTempBusiness.Add(TmpCdInOutInfoTempModel);//增加一条临时信息
 
                     //计算时产生数据
-                    MonCdInOutInfoTempModel.serialNum = MonCdInOutInfoTempModel.serialNum;
                     MonCdInOutInfoTempModel.outTm = TmpCdInOutInfoTempModel.inTm;
                     MonCdInOutInfoTempModel.payTm = MonCdInOutInfoTempModel.outTm;
                     MonCdInOutInfoTempModel.deadline = MonCdInOutInfoTempModel.outTm;
@@ -336,11 +335,9 @@ namespace DownUpServiceLib
             monCdInOutInfoTemp.Add(MonCdInOutInfoTempModel);
 
             //计算时产生数据
-            TmpCdInOutInfoTempModel.serialNum = TmpCdInOutInfoTempModel.serialNum;
             TmpCdInOutInfoTempModel.outTm = TmpCdInOutInfoTempModel.inTm;
             TmpCdInOutInfoTempModel.payTm = TmpCdInOutInfoTempModel.outTm;
             TmpCdInOutInfoTempModel.deadline = TmpCdInOutInfoTempModel.outTm;
-            TmpCdInOutInfoTempModel.outDevAdr = TmpCdInOutInfoTempModel.outDevAdr;
             TmpCdInOutInfoTempModel.dealTag = 1;
             TmpCdInOutInfoTempModel.remarks = "临时转月租";
             tmpCdInOutInfoTempBusiness.Update(TmpCdInOutInfoTempModel);

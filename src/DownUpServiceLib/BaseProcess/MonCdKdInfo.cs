@@ -95,7 +95,7 @@ namespace DownUpServiceLib
                           select dt1;
                 if (!ddt.Any())
                 {
-                    ExLog.ExceptionLog(model.name.ToString() + " 未找到区域收费规则和月租类型绑定关系表");
+                    ExLog.ExceptionLog(model.name + " 未找到区域收费规则和月租类型绑定关系表");
                     return;
                 }
                 foreach (DataRow dr in ddt)
@@ -162,7 +162,6 @@ namespace DownUpServiceLib
 
         private int SaveMonKdAreaRule(DataSet ds)
         {
-            int tmp;
             foreach (DataRow dataRow in ds.Tables[5].Rows)
             {
 
@@ -180,7 +179,7 @@ namespace DownUpServiceLib
                     monCdLimitTmInfo = GetMonCdLimitTmInfo(dt.Rows[0]);
                 }
 
-                tmp = monCdKdBusiness.AddAreaRule(dataRow, monCdLimitTmInfo);
+                monCdKdBusiness.AddAreaRule(dataRow, monCdLimitTmInfo);
             }
 
             return 0;
@@ -198,17 +197,11 @@ namespace DownUpServiceLib
 
             try
             {
-                string getName = dr["name"].ToString();
-                int getPsbkSta = int.Parse(dr["psbkSta"].ToString());
-                float getShouldPay = float.Parse(dr["shouldPay"].ToString());
-                int months = int.Parse(dr["months"].ToString());
-                int intervalTm = int.Parse(dr["IntervalTm"].ToString());
-
-                MonKdInfoModel.name = getName;
-                MonKdInfoModel.psbkSta = getPsbkSta;
-                MonKdInfoModel.shouldPay = getShouldPay;
-                MonKdInfoModel.months = months;
-                MonKdInfoModel.IntervalTm = intervalTm;
+                MonKdInfoModel.name = dr["name"].ToString();
+                MonKdInfoModel.psbkSta = int.Parse(dr["psbkSta"].ToString());
+                MonKdInfoModel.shouldPay = float.Parse(dr["shouldPay"].ToString());
+                MonKdInfoModel.months = int.Parse(dr["months"].ToString());
+                MonKdInfoModel.IntervalTm = int.Parse(dr["IntervalTm"].ToString());
                 MonKdInfoModel.feteDaySta = int.Parse(dr["feteDaySta"].ToString());
                 MonKdInfoModel.restDaySta = int.Parse(dr["restDaySta"].ToString());
                 MonKdInfoModel.MonKdID = dr["MonKdID"].ToString();

@@ -111,10 +111,8 @@ namespace DownUpServiceLib
         {
             if (pcModel.videoModel == 1)
             {
-                string DevAdr = pcModel.CreateRFIDCom;
-                BindClientDevAdr(pcModel, DevAdr);
-                DevAdr = pcModel.readCdDev;
-                BindClientDevAdr(pcModel, DevAdr);
+                BindClientDevAdr(pcModel, pcModel.CreateRFIDCom);
+                BindClientDevAdr(pcModel, pcModel.readCdDev);
             }
         }
         private void BindClientDevAdr(PMS.Model.hardwareSetting.PcInfo pcModel, string DevAdr)

@@ -121,8 +121,7 @@ namespace DownUpServiceLib
                 }
                 if (LtDT != null && LtDT.Columns.Contains("LTFreeID") && LtDT.Rows.Count > 0)
                 {
-                    int ilt = LtDT.Rows.Count;
-                    for (int i = 0; i < ilt; i++)
+                    for (int i = 0; i < LtDT.Rows.Count; i++)
                     {
                         var info = GetCouponInfoModel_LTFreeInfo(LtDT.Rows[i]);
                         int iResult = T_Trade_CouponInfoBll.Add_LTFreeInfo_Cloud(info);
